@@ -101,6 +101,44 @@ namespace Alpha_Transparency
         }
 
 
+        /// <summary>
+        /// One step of the fade: makes up to max_pixels exterior pixels (those of the colour of the
+        /// texture's corner, around the logo) fully transparent. True once none was left to change.
+        /// </summary>
+        private Boolean remove_texture_exterior(UInt32 bmp, int max_pixels)
+        {
+            return set_texture_exterior_alpha(bmp, 0, max_pixels);
+        }
+
+        /// <summary>
+        /// The opposite step: makes up to max_pixels exterior pixels opaque again.
+        /// </summary>
+        private Boolean add_texture_exterior(UInt32 bmp, int max_pixels)
+        {
+            return set_texture_exterior_alpha(bmp, 255, max_pixels);
+        }
+
+        private Boolean set_texture_exterior_alpha(UInt32 bmp, byte alpha, int max_pixels)
+        {
+            byte[] corner = new byte[4];
+            byte[] rgba = new byte[4];
+            _3D.STATE_bitmap_get_pixel(bmp, 0, 0, corner);
+            int width = _3D.STATE_bitmap_get_width(bmp);
+            int height = _3D.STATE_bitmap_get_height(bmp);
+            int changed = 0;
+            for (int y = 0; y < height && changed < max_pixels; y++)
+                for (int x = 0; x < width && changed < max_pixels; x++)
+                {
+                    _3D.STATE_bitmap_get_pixel(bmp, x, y, rgba);
+                    if (rgba[3] == alpha || rgba[0] != corner[0] || rgba[1] != corner[1] || rgba[2] != corner[2])
+                        continue;
+                    rgba[3] = alpha;
+                    _3D.STATE_bitmap_set_pixel(bmp, 0, x, y, rgba);
+                    changed++;
+                }
+            return changed == 0;
+        }
+
         private void do_logo_alpha_transparency_effect(UInt32 m_logo_bmp)
         {
             // While the counter is positive each tick only counts down, so the logo holds its

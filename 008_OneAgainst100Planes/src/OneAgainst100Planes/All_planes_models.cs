@@ -209,11 +209,11 @@ namespace OneAgainst100Planes
         /// These indexes point into AllModels.models, so that array's order must match the values
         /// in ModelIndex.
         /// </summary>
-        public  Model       bomb = AllModels.models[(int)ModelIndex.Rift_Bomb];
+        public  Model       bomb = AllModels.models[(int)ModelIndex.Bomb];
         public  Model       explosion = AllModels.models[(int)ModelIndex.Explosion];
         public  Model       tank = AllModels.models[(int)ModelIndex.Tank];
-        public  Model       tank_destroyed = AllModels.models[(int)ModelIndex.Tank_Destroyed];
-        public  Model       alternative_plane = AllModels.models[(int)ModelIndex.Airplane1];
+        public  Model       tank_destroyed = AllModels.models[(int)ModelIndex.TankDestroyed];
+        public  Model       alternative_plane = AllModels.models[(int)ModelIndex.Piper];
         public  string      level_text;
         public  List<uint>  text3D_objects;
         private double      default_enemy_speed = 25000;
