@@ -1,0 +1,79 @@
+/* Stand-in for the 3D engine library (3DSTATE8.dll), which can't be had here: a plain engine
+   written from what the parts call. It keeps the state the callers set, reads models and worlds,
+   computes geometry from the loaded polygons and draws outlines into the window with Xlib. */
+#ifndef ENGINE_H
+#define ENGINE_H
+#include <stddef.h>
+
+#define EXPORT __attribute__((visibility("default")))
+
+enum { K_OBJ = 1, K_POLY, K_CAM, K_BMP, K_ANIM, K_SEQ, K_FONT, K_LIGHT };
+
+typedef struct { void **items; int n, cap; } Table;
+
+typedef struct Poly {
+    double (*pts)[5];          /* x y z and the bitmap's u v; object space when owned */
+    int npts, cap;
+    unsigned owner;            /* object handle, or 0 for a polygon of the world */
+    int enabled;
+    unsigned bitmap;
+    char name[64];
+} Poly;
+
+typedef struct Text { char *text; unsigned font; int x, y, r, g, b; double pos[3]; } Text;
+
+typedef struct Obj {
+    double loc[3], ax[3][3], scale[3];
+    unsigned *polys; int npolys;
+    int enabled;
+    unsigned anim, seq, bitmap;
+    char name[256];
+    Text *texts; int ntexts;
+} Obj;
+
+typedef struct Cam { double loc[3], ax[3][3], eye_distance; char name[64]; } Cam;
+
+typedef struct Bmp { char name[256]; int w, h; unsigned char *rgba; } Bmp;
+
+typedef struct Seq {
+    char name[64]; int first, count; double fps;
+    double frame, speed; int paused, backwards;
+    unsigned anim, next;
+} Seq;
+
+typedef struct Anim { char name[256]; unsigned first_seq; } Anim;
+
+typedef struct TextFont { char name[64]; int size, style; } TextFont;
+
+typedef struct Light { char name[64]; double dir[3]; int enabled; } Light;
+
+/* core.c */
+void *get(int kind, unsigned handle);
+unsigned add(int kind, void *item);
+void del(int kind, unsigned handle);
+int count(int kind);
+int resolve_path(const char *in, char *out, size_t size);
+unsigned char *read_file(const char *path, long *size);
+void v_norm(double v[3]);
+void v_cross(const double a[3], const double b[3], double out[3]);
+double v_dot(const double a[3], const double b[3]);
+void obj_to_world(const Obj *o, const double p[3], double out[3]);
+Poly *poly_new(unsigned owner, unsigned *handle);
+void poly_add_point(Poly *p, double x, double y, double z, double u, double v);
+void obj_add_poly(Obj *o, unsigned poly);
+Obj *obj_new(const char *name, unsigned *handle);
+void obj_bounding_box(const Obj *o, double box[2][3]);
+void obj_center(Obj *o);
+
+/* anim.c */
+int load_md2(Obj *o, unsigned oh, unsigned char *data, long size, const char *name);
+void advance_sequences(double seconds);
+
+unsigned STATE_camera_get_default_camera(void);
+
+/* render.c */
+double now_seconds(void);
+int project(const Cam *c, const double w[3], double *sx, double *sy);
+void reset_render(void);
+extern double cam_fov_degrees;
+#endif
