@@ -5,6 +5,7 @@
 #include <stdio.h>
 #include <stdlib.h>
 #include <string.h>
+#include <strings.h>
 
 static int rd32(const unsigned char *p) { return p[0] | p[1] << 8 | p[2] << 16 | p[3] << 24; }
 static float rdf(const unsigned char *p) { float f; memcpy(&f, p, 4); return f; }
@@ -75,6 +76,65 @@ int load_md2(Obj *o, unsigned oh, unsigned char *d, long size, const char *name)
         strcpy(run, fname);
     }
     o->seq = a->first_seq;
+    return 0;
+}
+
+/* Header and frame 0's bounds, as a box of six sides. */
+int load_md3(Obj *o, unsigned oh, unsigned char *d, long size)
+{
+    if (size < 108 || memcmp(d, "IDP3", 4) != 0) return -1;
+    int nframes = rd32(d + 76);
+    long ofs_frames = rd32(d + 92);
+    if (nframes <= 0) return 0;
+    if (ofs_frames < 0 || ofs_frames + 56 > size) return -1;
+    double b[2][3];
+    for (int k = 0; k < 6; k++) b[k / 3][k % 3] = rdf(d + ofs_frames + 4 * k);
+    static const int sides[6][4] = { { 0, 2, 6, 4 }, { 1, 5, 7, 3 }, { 0, 4, 5, 1 }, { 2, 3, 7, 6 }, { 0, 1, 3, 2 }, { 4, 6, 7, 5 } };
+    for (int s = 0; s < 6; s++) {
+        unsigned h;
+        Poly *p = poly_new(oh, &h);
+        for (int c = 0; c < 4; c++) {
+            int n = sides[s][c];
+            poly_add_point(p, b[n & 1][0], b[(n >> 1) & 1][1], b[(n >> 2) & 1][2], (c == 1 || c == 2), c >= 2);
+        }
+        obj_add_poly(o, h);
+    }
+    return 0;
+}
+
+/* The sequences come from the animation.cfg lines "first count loop fps // NAME" whose NAME starts
+   with the token; the sequence is NAME without it. */
+EXPORT unsigned STATE_object_md3_create_from_file(const char *md3_file, const char *animation_cfg_file, const char *token)
+{
+    long size;
+    unsigned h = STATE_object_create_from_file(md3_file);
+    Obj *o = get(K_OBJ, h);
+    unsigned char *cfg = o ? read_file(animation_cfg_file, &size) : NULL;
+    if (!cfg) return h;
+    Anim *a = calloc(1, sizeof(Anim));
+    snprintf(a->name, sizeof a->name, "%s", o->name);
+    o->anim = add(K_ANIM, a);
+    unsigned last = 0;
+    size_t tl = token ? strlen(token) : 0;
+    for (char *line = strtok((char *)cfg, "\r\n"); line; line = strtok(NULL, "\r\n")) {
+        int first, n, loop;
+        double fps;
+        char *name = strstr(line, "//");
+        if (!name || sscanf(line, "%d %d %d %lf", &first, &n, &loop, &fps) != 4) continue;
+        for (name += 2; *name == ' ' || *name == '\t'; name++) ;
+        name[strcspn(name, " \t")] = 0;
+        if (strncmp(name, token ? token : "", tl) == 0) add_sequence(o->anim, &last, name + tl, first, n, fps);
+    }
+    free(cfg);
+    o->seq = a->first_seq;
+    return h;
+}
+
+EXPORT unsigned STATE_3D_sequence_get_using_name(unsigned animation3d_handle, const char *name)
+{
+    Anim *a = get(K_ANIM, animation3d_handle);
+    for (unsigned s = a ? a->first_seq : 0; s; s = ((Seq *)get(K_SEQ, s))->next)
+        if (name && strcasecmp(((Seq *)get(K_SEQ, s))->name, name) == 0) return s;
     return 0;
 }
 

@@ -143,6 +143,13 @@ static void space_axis(int space, int index, double own[3][3], double out[3])
 
 /* ---------- polygons and objects ---------- */
 
+/* A polygon that is in the world or on an enabled object, with that object. */
+int poly_live(const Poly *p, Obj **owner)
+{
+    *owner = p && p->owner ? get(K_OBJ, p->owner) : NULL;
+    return p && p->enabled && !p->detached && (!p->owner || (*owner && (*owner)->enabled));
+}
+
 Poly *poly_new(unsigned owner, unsigned *handle)
 {
     Poly *p = calloc(1, sizeof(Poly));
@@ -175,7 +182,7 @@ Obj *obj_new(const char *name, unsigned *handle)
     o->scale[0] = o->scale[1] = o->scale[2] = 1;
     o->enabled = 1;
     snprintf(o->name, sizeof o->name, "%s", name ? name : "");
-    *handle = add(K_OBJ, o);
+    o->self = *handle = add(K_OBJ, o);
     return o;
 }
 
@@ -217,6 +224,49 @@ void obj_center(Obj *o)
             for (int k = 0; k < 3; k++) p->pts[j][k] -= c[k];
     }
     memcpy(o->loc, c, sizeof c);
+}
+
+/* Places the parts connected to this object where their parent now is, and theirs in turn. */
+void obj_moved(Obj *o)
+{
+    for (int i = 1; i <= count(K_OBJ); i++) {
+        Obj *c = get(K_OBJ, ((unsigned)K_OBJ << 24) | i);
+        if (!c || c->parent != o->self || c == o) continue;
+        for (int k = 0; k < 3; k++) {
+            c->loc[k] = o->loc[k] + o->ax[0][k] * c->rel_loc[0] + o->ax[1][k] * c->rel_loc[1] + o->ax[2][k] * c->rel_loc[2];
+            for (int a = 0; a < 3; a++)
+                c->ax[a][k] = o->ax[0][k] * c->rel_ax[a][0] + o->ax[1][k] * c->rel_ax[a][1] + o->ax[2][k] * c->rel_ax[a][2];
+        }
+        obj_moved(c);
+    }
+}
+
+/* The child keeps its place, from now on relative to the parent. */
+EXPORT int STATE_object_md3_connect_models_automatic(unsigned parent_object, unsigned child_object)
+{
+    Obj *p = get(K_OBJ, parent_object), *c = get(K_OBJ, child_object);
+    if (!p || !c || p == c) return -1;
+    for (unsigned a = parent_object; a; a = ((Obj *)get(K_OBJ, a))->parent)
+        if (a == child_object) return -1;
+    double d[3] = { c->loc[0] - p->loc[0], c->loc[1] - p->loc[1], c->loc[2] - p->loc[2] };
+    for (int a = 0; a < 3; a++) {
+        c->rel_loc[a] = v_dot(d, p->ax[a]);
+        for (int k = 0; k < 3; k++) c->rel_ax[a][k] = v_dot(c->ax[a], p->ax[k]);
+    }
+    c->parent = parent_object;
+    return 0;
+}
+
+EXPORT void STATE_object_enable(unsigned object_handle)
+{
+    Obj *o = get(K_OBJ, object_handle);
+    if (o) o->enabled = 1;
+}
+
+EXPORT void STATE_object_disable(unsigned object_handle)
+{
+    Obj *o = get(K_OBJ, object_handle);
+    if (o) o->enabled = 0;
 }
 
 /* Wavefront OBJ text: v, vt, f, g/o names, usemtl bitmaps. Faces go to the object, or to the world
@@ -281,7 +331,8 @@ EXPORT unsigned STATE_object_create_from_file(const char *file_name)
     const char *ext = dot ? dot + 1 : "";
     if (dot) *dot = 0;
     Obj *o = obj_new(name, &h);
-    int bad = strcasecmp(ext, "md2") == 0 ? load_md2(o, h, data, size, name) : load_obj_text(o, h, (char *)data);
+    int bad = strcasecmp(ext, "md2") == 0 ? load_md2(o, h, data, size, name)
+            : strcasecmp(ext, "md3") == 0 ? load_md3(o, h, data, size) : load_obj_text(o, h, (char *)data);
     free(data);
     if (bad) { del(K_OBJ, h); return 0; }
     obj_center(o);
@@ -303,6 +354,7 @@ EXPORT void STATE_object_rotate_z(unsigned object_handle, double degrees, int sp
     if (!o) return;
     space_axis(space_flag, 2, o->ax, axis);
     axes_rotate(o->ax, axis, degrees);
+    obj_moved(o);
 }
 
 EXPORT void STATE_object_get_bounding_box(unsigned object_handle, double box[2][3])
@@ -445,8 +497,56 @@ EXPORT int STATE_engine_is_engine_empty(void)
 {
     for (int k = K_OBJ; k <= K_POLY; k++)
         for (int i = 0; i < tables[k].n; i++)
-            if (tables[k].items[i]) return 0;
+            if (tables[k].items[i] && (k == K_OBJ || !((Poly *)tables[k].items[i])->detached)) return 0;
     return 1;
+}
+
+EXPORT void STATE_object_get_location1(unsigned object_handle, double location[3])
+{
+    Obj *o = get(K_OBJ, object_handle);
+    if (o) memcpy(location, o->loc, 3 * sizeof(double));
+}
+
+/* Where the object's x axis points. */
+EXPORT void STATE_object_get_direction1(unsigned object_handle, double direction[3])
+{
+    Obj *o = get(K_OBJ, object_handle);
+    if (o) memcpy(direction, o->ax[0], 3 * sizeof(double));
+}
+
+EXPORT unsigned STATE_object_create(const char *name)
+{
+    unsigned h;
+    obj_new(name, &h);
+    return h;
+}
+
+EXPORT unsigned STATE_polygon_create(void)
+{
+    unsigned h;
+    poly_new(0, &h)->detached = 1;
+    return h;
+}
+
+/* xyz_bmpxy: the point and its place on the bitmap. */
+EXPORT unsigned STATE_polygon_add_point(unsigned polygon_handle, double xyz_bmpxy[5])
+{
+    Poly *p = get(K_POLY, polygon_handle);
+    if (!p) return 0;
+    poly_add_point(p, xyz_bmpxy[0], xyz_bmpxy[1], xyz_bmpxy[2], xyz_bmpxy[3], xyz_bmpxy[4]);
+    Point *pt = malloc(sizeof(Point));
+    pt->poly = polygon_handle;
+    pt->index = p->npts - 1;
+    return add(K_POINT, pt);
+}
+
+/* 0 (OK) once the polygon is part of the world. */
+EXPORT int STATE_engine_add_polygon(unsigned polygon_handle)
+{
+    Poly *p = get(K_POLY, polygon_handle);
+    if (!p || !p->detached || p->npts < 3) return -1;
+    p->detached = 0;
+    return 0;
 }
 
 EXPORT unsigned STATE_object_get_first_polygon(unsigned object_handle)

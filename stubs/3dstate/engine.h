@@ -7,7 +7,7 @@
 
 #define EXPORT __attribute__((visibility("default")))
 
-enum { K_OBJ = 1, K_POLY, K_CAM, K_BMP, K_ANIM, K_SEQ, K_FONT, K_LIGHT };
+enum { K_OBJ = 1, K_POLY, K_CAM, K_BMP, K_ANIM, K_SEQ, K_FONT, K_LIGHT, K_GROUP, K_POINT };
 
 typedef struct { void **items; int n, cap; } Table;
 
@@ -15,6 +15,8 @@ typedef struct Poly {
     double (*pts)[5];          /* x y z and the bitmap's u v; object space when owned */
     int npts, cap;
     unsigned owner;            /* object handle, or 0 for a polygon of the world */
+    unsigned group;
+    int detached;              /* made by polygon_create and not yet added to the world or an object */
     int enabled;
     unsigned bitmap;
     char name[64];
@@ -23,7 +25,8 @@ typedef struct Poly {
 typedef struct Text { char *text; unsigned font; int x, y, r, g, b; double pos[3]; } Text;
 
 typedef struct Obj {
-    double loc[3], ax[3][3], scale[3];
+    unsigned self, parent;     /* a connected part follows its parent, kept at rel_loc, rel_ax */
+    double loc[3], ax[3][3], scale[3], rel_loc[3], rel_ax[3][3];
     unsigned *polys; int npolys;
     int enabled;
     unsigned anim, seq, bitmap;
@@ -47,6 +50,10 @@ typedef struct TextFont { char name[64]; int size, style; } TextFont;
 
 typedef struct Light { char name[64]; double dir[3]; int enabled; } Light;
 
+typedef struct Group { char name[64]; } Group;
+
+typedef struct Point { unsigned poly; int index; } Point;
+
 /* core.c */
 void *get(int kind, unsigned handle);
 unsigned add(int kind, void *item);
@@ -64,16 +71,22 @@ void obj_add_poly(Obj *o, unsigned poly);
 Obj *obj_new(const char *name, unsigned *handle);
 void obj_bounding_box(const Obj *o, double box[2][3]);
 void obj_center(Obj *o);
+void obj_moved(Obj *o);
+int poly_live(const Poly *p, Obj **owner);
+int ray_cast(const double from[3], const double to[3], unsigned *poly, unsigned *obj, double hit[3]);
 
 /* anim.c */
 int load_md2(Obj *o, unsigned oh, unsigned char *data, long size, const char *name);
+int load_md3(Obj *o, unsigned oh, unsigned char *data, long size);
 void advance_sequences(double seconds);
 
 unsigned STATE_camera_get_default_camera(void);
+unsigned STATE_object_create_from_file(const char *file_name);
 
 /* render.c */
 double now_seconds(void);
 int project(const Cam *c, const double w[3], double *sx, double *sy);
 void reset_render(void);
+void pixel_direction(const Cam *c, int x, int y, double dir[3]);
 extern double cam_fov_degrees;
 #endif

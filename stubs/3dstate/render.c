@@ -53,6 +53,14 @@ int project(const Cam *c, const double w[3], double *sx, double *sy)
     return 0;
 }
 
+/* The direction from the camera through pixel x, y; the inverse of project. */
+void pixel_direction(const Cam *c, int x, int y, double dir[3])
+{
+    double f = (win_w / 2.0) / tan(cam_fov_degrees * M_PI / 360);
+    for (int k = 0; k < 3; k++)
+        dir[k] = c->ax[0][k] + c->ax[1][k] * (win_w / 2.0 - x) / f + c->ax[2][k] * (win_h / 2.0 - y) / f;
+}
+
 static void draw_poly(Display *dpy, Window win, GC gc, const Cam *c, const Poly *p, const Obj *o)
 {
     XPoint pts[64];
@@ -83,8 +91,8 @@ static void draw(Window win, unsigned camera)
     XSetForeground(dpy, gc, 0xc0c0c0);
     for (int i = 1; i <= count(K_POLY); i++) {
         Poly *p = get(K_POLY, ((unsigned)K_POLY << 24) | i);
-        Obj *o = p ? get(K_OBJ, p->owner) : NULL;
-        if (p && p->enabled && (!p->owner || (o && o->enabled))) draw_poly(dpy, win, gc, c, p, o);
+        Obj *o;
+        if (poly_live(p, &o)) draw_poly(dpy, win, gc, c, p, o);
     }
     for (int i = 1; i <= count(K_OBJ); i++) {
         Obj *o = get(K_OBJ, ((unsigned)K_OBJ << 24) | i);
@@ -133,6 +141,9 @@ void reset_render(void)
     nscreen_texts = 0;
     memset(background, 0, sizeof background);
     all_lighting_disabled = 0;
+    win_w = 640;
+    win_h = 480;
+    last_render = 0;
 }
 
 EXPORT void STATE_engine_set_background_color(int red, int green, int blue)

@@ -1,8 +1,9 @@
+extern alias part001;
 using System;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
-using _3D_animation1;
+using part001::_3D_animation1;
 using _3dstate;
 using Xunit;
 

@@ -74,6 +74,26 @@ public abstract class EngineTest : IDisposable
     }
 
     /// <summary>
+    /// An md3 whose frame 0 spans the given box.
+    /// </summary>
+    protected string Md3(string name, double[] min, double[] max)
+    {
+        var s = new MemoryStream();
+        var w = new BinaryWriter(s);
+        w.Write(Encoding.ASCII.GetBytes("IDP3"));
+        w.Write(15);
+        w.Write(Encoding.ASCII.GetBytes(name.PadRight(64, '\0')));
+        foreach (int v in new[] { 0, 1, 0, 0, 0, 108, 164, 164, 164 })
+            w.Write(v);
+        foreach (double v in new[] { min[0], min[1], min[2], max[0], max[1], max[2], 0, 0, 0, 0 })
+            w.Write((float)v);
+        w.Write(Encoding.ASCII.GetBytes("frame0".PadRight(16, '\0')));
+        string path = Path.Combine(Dir, name);
+        File.WriteAllBytes(path, s.ToArray());
+        return path;
+    }
+
+    /// <summary>
     /// A 24-bit BMP of one colour.
     /// </summary>
     protected string Bmp(string name, int width, int height, byte r, byte g, byte b)

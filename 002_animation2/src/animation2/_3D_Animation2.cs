@@ -172,7 +172,7 @@ namespace animation2
                                      @"..\..\..\..\models\human_character\animation.cfg", "LEGS_");
             m_body_obj = load_object(@"..\..\..\..\models\human_character\Upper.md3", @"..\..\..\..\models\human_character\skins\skin1.jpg",
                                      @"..\..\..\..\models\human_character\animation.cfg", "TORSO_");
-            m_head_obj = load_object(@"..\..\..\..\models\human_character\Head.md3", @"model\skins\skin1.jpg", null, null);
+            m_head_obj = load_object(@"..\..\..\..\models\human_character\Head.md3", @"..\..\..\..\models\human_character\skins\skin1.jpg", null, null);
             // Passing null for bmp_file makes load_object return right after creating the weapon.
             m_weapon_obj = load_object(@"..\..\..\..\models\human_character\railgun.md3", null, null, null);
 

@@ -347,8 +347,6 @@ namespace _3dstate
     [DllImport("3DSTATE8.dll")]
     public static extern uint STATE_sound_load(string file_name, uint object_handle, double distance);
     [DllImport("3DSTATE8.dll")]
-    public static extern void STATE_sound_pause(uint sound_handle, int pause_flag);
-    [DllImport("3DSTATE8.dll")]
     public static extern void STATE_sound_play(uint sound_handle, int loop);
     [DllImport("3DSTATE8.dll")]
     public static extern void STATE_sound_set_volume(uint sound_handle, int volume);
