@@ -85,9 +85,8 @@ namespace Shadow_Volume
 
             // First get the world's bounding box, whose lower left and upper
             // right hand corners are in element 0 and 1 of the following array.
-            double [,] bb = new double[3, 2];
-            // Group 0 is read as the whole world's group; the array is 3 by 2, but only the first
-            // two columns of rows 0 and 1 are used as the corners.
+            double [,] bb = new double[2, 3];
+            // Group 0 is read as the whole world's group.
             _3D.STATE_group_get_bounding_box(0, bb);
 
             // Get the width and depth of the bounding box

@@ -118,7 +118,7 @@ static void v_rotate(double v[3], const double axis[3], double degrees)
     for (int i = 0; i < 3; i++) v[i] = v[i] * c + k[i] * s + axis[i] * d * (1 - c);
 }
 
-static void axes_rotate(double ax[3][3], const double axis[3], double degrees)
+void axes_rotate(double ax[3][3], const double axis[3], double degrees)
 {
     double u[3] = { axis[0], axis[1], axis[2] };
     v_norm(u);
@@ -132,7 +132,7 @@ static void axes_identity(double ax[3][3])
 }
 
 /* The axis of a rotation given by its index in world (0), own (1) or camera (2) space. */
-static void space_axis(int space, int index, double own[3][3], double out[3])
+void space_axis(int space, int index, double own[3][3], double out[3])
 {
     extern unsigned STATE_camera_get_default_camera(void);
     Cam *c = get(K_CAM, STATE_camera_get_default_camera());
@@ -339,6 +339,68 @@ EXPORT unsigned STATE_object_create_from_file(const char *file_name)
     return h;
 }
 
+/* The world's polygons, read as OBJ text, replace the world there was; 0 (OK) or -1. */
+EXPORT int STATE_engine_load_world(const char *world_file, const char *world_directory, const char *bitmaps_directory, int mode)
+{
+    long size;
+    (void)world_directory; (void)bitmaps_directory; (void)mode;
+    unsigned char *data = read_file(world_file, &size);
+    if (!data) return -1;
+    for (int i = 1; i <= count(K_POLY); i++) {
+        unsigned h = ((unsigned)K_POLY << 24) | i;
+        Poly *p = get(K_POLY, h);
+        if (p && !p->owner && !p->detached) { free(p->pts); free(p); del(K_POLY, h); }
+    }
+    load_obj_text(NULL, 0, (char *)data);
+    free(data);
+    return 0;
+}
+
+/* The box around the world's polygons, or those of one group; row 0 the minimum corner. */
+void world_box(unsigned group, double box[2][3])
+{
+    int any = 0;
+    memset(box, 0, 6 * sizeof(double));
+    for (int i = 1; i <= count(K_POLY); i++) {
+        Poly *p = get(K_POLY, ((unsigned)K_POLY << 24) | i);
+        Obj *o;
+        if (!p || p->detached || (group ? p->group != group : p->owner != 0)) continue;
+        o = p->owner ? get(K_OBJ, p->owner) : NULL;
+        if (p->owner && !o) continue;
+        for (int j = 0; j < p->npts; j++) {
+            double w[3];
+            if (o) obj_to_world(o, p->pts[j], w); else memcpy(w, p->pts[j], sizeof w);
+            for (int k = 0; k < 3; k++) {
+                if (!any || w[k] < box[0][k]) box[0][k] = w[k];
+                if (!any || w[k] > box[1][k]) box[1][k] = w[k];
+            }
+            any = 1;
+        }
+    }
+}
+
+EXPORT void STATE_group_get_bounding_box(unsigned group_handle, double box[2][3]) { world_box(group_handle, box); }
+
+/* The extent of the object's own box, scaled, along its x, y and z axes. */
+EXPORT void STATE_object_get_dimensions(unsigned object_handle, double *x, double *y, double *z)
+{
+    Obj *o = get(K_OBJ, object_handle);
+    double lo[3] = { 0, 0, 0 }, hi[3] = { 0, 0, 0 };
+    int any = 0;
+    for (int i = 0; o && i < o->npolys; i++) {
+        Poly *p = get(K_POLY, o->polys[i]);
+        for (int j = 0; p && j < p->npts; j++)
+            for (int k = 0; k < 3; k++) {
+                if (!any || p->pts[j][k] < lo[k]) lo[k] = p->pts[j][k];
+                if (!any || p->pts[j][k] > hi[k]) hi[k] = p->pts[j][k];
+                if (k == 2) any = 1;
+            }
+    }
+    *x = o ? (hi[0] - lo[0]) * fabs(o->scale[0]) : 0;
+    *y = o ? (hi[1] - lo[1]) * fabs(o->scale[1]) : 0;
+    *z = o ? (hi[2] - lo[2]) * fabs(o->scale[2]) : 0;
+}
+
 EXPORT void STATE_object_delete(unsigned object_handle)
 {
     Obj *o = get(K_OBJ, object_handle);
@@ -383,7 +445,7 @@ EXPORT unsigned STATE_camera_get_default_camera(void)
 {
     if (!default_camera) {
         Cam *c = calloc(1, sizeof(Cam));
-        axes_identity(c->ax);
+        cam_set_direction(c, 1, 0, 0);
         c->eye_distance = 1;
         strcpy(c->name, "default");
         default_camera = add(K_CAM, c);
@@ -403,20 +465,23 @@ EXPORT void STATE_camera_get_location(unsigned camera_handle, double *x, double 
     if (c) { *x = c->loc[0]; *y = c->loc[1]; *z = c->loc[2]; }
 }
 
-/* The camera's x axis points where it looks, y to its left and z up. */
-EXPORT void STATE_camera_point_at(unsigned camera_handle, double x, double y, double z)
+/* The camera's x axis points where it looks, y to its right and z up (level, with no roll). */
+void cam_set_direction(Cam *c, double x, double y, double z)
 {
-    Cam *c = get(K_CAM, camera_handle);
-    double up[3] = { 0, 0, 1 };
-    if (!c) return;
-    double d[3] = { x - c->loc[0], y - c->loc[1], z - c->loc[2] };
+    double d[3] = { x, y, z }, up[3] = { 0, 0, 1 };
     if (d[0] == 0 && d[1] == 0 && d[2] == 0) return;
     v_norm(d);
     memcpy(c->ax[0], d, sizeof d);
-    v_cross(up, d, c->ax[1]);
-    if (v_dot(c->ax[1], c->ax[1]) < 1e-12) { c->ax[1][0] = 0; c->ax[1][1] = 1; c->ax[1][2] = 0; }
+    v_cross(d, up, c->ax[1]);
+    if (v_dot(c->ax[1], c->ax[1]) < 1e-12) { c->ax[1][0] = 0; c->ax[1][1] = -1; c->ax[1][2] = 0; }
     v_norm(c->ax[1]);
-    v_cross(c->ax[0], c->ax[1], c->ax[2]);
+    v_cross(c->ax[1], c->ax[0], c->ax[2]);
+}
+
+EXPORT void STATE_camera_point_at(unsigned camera_handle, double x, double y, double z)
+{
+    Cam *c = get(K_CAM, camera_handle);
+    if (c) cam_set_direction(c, x - c->loc[0], y - c->loc[1], z - c->loc[2]);
 }
 
 /* Space 0 moves along the world axes, the others along the camera's own. */

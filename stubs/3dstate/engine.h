@@ -72,6 +72,10 @@ Obj *obj_new(const char *name, unsigned *handle);
 void obj_bounding_box(const Obj *o, double box[2][3]);
 void obj_center(Obj *o);
 void obj_moved(Obj *o);
+void cam_set_direction(Cam *c, double x, double y, double z);
+void axes_rotate(double ax[3][3], const double axis[3], double degrees);
+void space_axis(int space, int index, double own[3][3], double out[3]);
+void world_box(unsigned group, double box[2][3]);
 int poly_live(const Poly *p, Obj **owner);
 int ray_cast(const double from[3], const double to[3], unsigned *poly, unsigned *obj, double hit[3]);
 
@@ -87,6 +91,7 @@ unsigned STATE_object_create_from_file(const char *file_name);
 double now_seconds(void);
 int project(const Cam *c, const double w[3], double *sx, double *sy);
 void reset_render(void);
+int mouse_position(int *x, int *y);
 void pixel_direction(const Cam *c, int x, int y, double dir[3]);
 extern double cam_fov_degrees;
 #endif

@@ -19,7 +19,7 @@ static double last_render;
 static Text *screen_texts;
 static double *screen_text_until;
 static int nscreen_texts;
-static int all_lighting_disabled;
+static int all_lighting_disabled, show_fps;
 
 double now_seconds(void)
 {
@@ -48,7 +48,7 @@ int project(const Cam *c, const double w[3], double *sx, double *sy)
     double depth = v_dot(d, c->ax[0]);
     if (depth <= 1e-9) return -1;
     double f = (win_w / 2.0) / tan(cam_fov_degrees * M_PI / 360);
-    *sx = win_w / 2.0 - f * v_dot(d, c->ax[1]) / depth;
+    *sx = win_w / 2.0 + f * v_dot(d, c->ax[1]) / depth;
     *sy = win_h / 2.0 - f * v_dot(d, c->ax[2]) / depth;
     return 0;
 }
@@ -58,7 +58,7 @@ void pixel_direction(const Cam *c, int x, int y, double dir[3])
 {
     double f = (win_w / 2.0) / tan(cam_fov_degrees * M_PI / 360);
     for (int k = 0; k < 3; k++)
-        dir[k] = c->ax[0][k] + c->ax[1][k] * (win_w / 2.0 - x) / f + c->ax[2][k] * (win_h / 2.0 - y) / f;
+        dir[k] = c->ax[0][k] + c->ax[1][k] * (x - win_w / 2.0) / f + c->ax[2][k] * (win_h / 2.0 - y) / f;
 }
 
 static void draw_poly(Display *dpy, Window win, GC gc, const Cam *c, const Poly *p, const Obj *o)
@@ -209,6 +209,14 @@ EXPORT void STATE_light2_enable(unsigned light_handle)
     if (l) l->enabled = 1;
 }
 
+EXPORT void STATE_light2_disable(unsigned light_handle)
+{
+    Light *l = get(K_LIGHT, light_handle);
+    if (l) l->enabled = 0;
+}
+
+EXPORT void STATE_engine_show_frames_per_second_rate(int yes_no_flag) { show_fps = yes_no_flag; }
+
 EXPORT void STATE_light2_disable_all_lighting(int yes_no_flag) { all_lighting_disabled = yes_no_flag != 0; }
 
 /* ---------- keys and mouse buttons ---------- */
@@ -262,6 +270,17 @@ static int key_down(int vk)
         if (kc && (keys[kc / 8] & (1 << (kc % 8)))) return 1;
     }
     return 0;
+}
+
+/* The pointer on the screen; 1 while the left button is held. */
+int mouse_position(int *x, int *y)
+{
+    Display *dpy = x_display();
+    Window r, ch;
+    int wx, wy;
+    unsigned mask = 0;
+    if (!dpy || !XQueryPointer(dpy, DefaultRootWindow(dpy), &r, &ch, x, y, &wx, &wy, &mask)) return 0;
+    return (mask & Button1Mask) != 0;
 }
 
 /* A held key gives 0x8000 (negative); bit 0 says it went down since the previous call. */

@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Text;
 using Xunit;
@@ -15,19 +18,75 @@ public abstract class EngineTest : IDisposable
     protected static readonly string Here = Path.GetDirectoryName(typeof(EngineTest).Assembly.Location);
     protected readonly string Dir = Path.Combine(Path.GetTempPath(), "engine-test-" + Guid.NewGuid().ToString("N"));
 
+    /// <summary>
+    /// The captions of the modal dialogs that opened, each closed as soon as it showed.
+    /// </summary>
+    protected readonly List<string> Dialogs = new List<string>();
+    readonly System.Windows.Forms.Timer closer = new System.Windows.Forms.Timer { Interval = 20 };
+
     protected EngineTest()
     {
         // From tests/Tests/bin/Debug the parts' ..\..\..\..\ paths reach the asset folders.
         Environment.CurrentDirectory = Here;
         _3dstate._3D.STATE_engine_close();
         Directory.CreateDirectory(Dir);
+        closer.Tick += (s, e) =>
+        {
+            foreach (System.Windows.Forms.Form f in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().ToList())
+                if (f.Modal) { Dialogs.Add(f.Text); f.Close(); }
+        };
+        closer.Start();
     }
 
     public virtual void Dispose()
     {
+        closer.Dispose();
         _3dstate._3D.STATE_engine_close();
         Directory.Delete(Dir, true);
     }
+
+    /// <summary>
+    /// Holds keys down on the X server, where the engine reads them, while the action runs.
+    /// </summary>
+    protected static void Holding(string keys, Action action)
+    {
+        Xdotool("keydown " + keys);
+        try { action(); }
+        finally { Xdotool("keyup " + keys); }
+    }
+
+    protected static void Xdotool(string args)
+    {
+        using (Process p = Process.Start(new ProcessStartInfo("xdotool", args) { UseShellExecute = false }))
+            p.WaitForExit();
+    }
+
+    /// <summary>
+    /// OBJ text: one polygon a line, each given by its points.
+    /// </summary>
+    protected string Obj(string name, params double[][] polygons)
+    {
+        var text = new System.Text.StringBuilder();
+        int n = 0;
+        foreach (double[] poly in polygons)
+        {
+            for (int i = 0; i < poly.Length; i += 3)
+                text.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, "v {0} {1} {2}\n", poly[i], poly[i + 1], poly[i + 2]);
+            text.Append("f");
+            for (int i = 0; i < poly.Length / 3; i++) text.Append(" " + (++n));
+            text.Append("\n");
+        }
+        string path = Path.Combine(Dir, name);
+        File.WriteAllText(path, text.ToString());
+        return path;
+    }
+
+    /// <summary>
+    /// A floor 400 by 400 around the origin, and a wall across x = 100.
+    /// </summary>
+    protected string FloorAndWall(string name) => Obj(name,
+        new double[] { -200, -200, 0, 200, -200, 0, 200, 200, 0, -200, 200, 0 },
+        new double[] { 100, -200, 0, 100, 200, 0, 100, 200, 100, 100, -200, 100 });
 
     protected static object Call(object target, string method, params object[] args)
     {
