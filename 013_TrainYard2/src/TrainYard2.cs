@@ -664,7 +664,7 @@ namespace TrainYard2
                         @"..\..\..\..\models\human_character\animation.cfg", "TORSO_");
             // head
             m_head_obj = load_object(@"..\..\..\..\models\human_character\Head.md3",
-                                    @"model\skins\skin1.jpg", null, null);
+                                    @"..\..\..\..\models\human_character\skins\skin1.jpg", null, null);
             //weapon
 
             m_weapon_obj = load_object(@"..\..\..\..\models\human_character\railgun.md3", null, null, null);

@@ -147,7 +147,34 @@ void space_axis(int space, int index, double own[3][3], double out[3])
 int poly_live(const Poly *p, Obj **owner)
 {
     *owner = p && p->owner ? get(K_OBJ, p->owner) : NULL;
-    return p && p->enabled && !p->detached && (!p->owner || (*owner && (*owner)->enabled));
+    return p && p->enabled && !p->detached && !p->layer && (!p->owner || (*owner && (*owner)->enabled));
+}
+
+/* A live polygon that rays and moves meet: not a mark, nor on a non-collisional object. */
+int poly_solid(const Poly *p, Obj **owner)
+{
+    return poly_live(p, owner) && !p->patch && !(*owner && (*owner)->non_collisional);
+}
+
+void poly_world_point(const Poly *p, int i, double out[3])
+{
+    Obj *o = p->owner ? get(K_OBJ, p->owner) : NULL;
+    if (o) obj_to_world(o, p->pts[i], out); else memcpy(out, p->pts[i], 3 * sizeof(double));
+}
+
+/* The handle of a polygon's point, made when first asked for. */
+unsigned point_handle(unsigned poly, int index)
+{
+    Poly *p = get(K_POLY, poly);
+    if (!p || index < 0 || index >= p->npts) return 0;
+    if (!p->point_handles) p->point_handles = calloc(p->cap, sizeof(unsigned));
+    if (!p->point_handles[index]) {
+        Point *pt = malloc(sizeof(Point));
+        pt->poly = poly;
+        pt->index = index;
+        p->point_handles[index] = add(K_POINT, pt);
+    }
+    return p->point_handles[index];
 }
 
 Poly *poly_new(unsigned owner, unsigned *handle)
@@ -165,6 +192,8 @@ void poly_add_point(Poly *p, double x, double y, double z, double u, double v)
         p->cap = p->cap ? p->cap * 2 : 4;
         p->pts = realloc(p->pts, p->cap * sizeof *p->pts);
     }
+    if (p->point_handles && p->npts == p->cap / 2) p->point_handles = realloc(p->point_handles, p->cap * sizeof(unsigned));
+    if (p->point_handles) p->point_handles[p->npts] = 0;
     double *q = p->pts[p->npts++];
     q[0] = x; q[1] = y; q[2] = z; q[3] = u; q[4] = v;
 }
@@ -484,13 +513,13 @@ EXPORT void STATE_camera_point_at(unsigned camera_handle, double x, double y, do
     if (c) cam_set_direction(c, x - c->loc[0], y - c->loc[1], z - c->loc[2]);
 }
 
-/* Space 0 moves along the world axes, the others along the camera's own. */
+/* Space 0 moves along the world axes, the others along the camera's own, whose x points back. */
 EXPORT void STATE_camera_move(unsigned camera_handle, int space_flag, double x, double y, double z)
 {
     Cam *c = get(K_CAM, camera_handle);
     if (!c) return;
     for (int i = 0; i < 3; i++)
-        c->loc[i] += space_flag == 0 ? (i == 0 ? x : i == 1 ? y : z) : c->ax[0][i] * x + c->ax[1][i] * y + c->ax[2][i] * z;
+        c->loc[i] += space_flag == 0 ? (i == 0 ? x : i == 1 ? y : z) : -c->ax[0][i] * x + c->ax[1][i] * y + c->ax[2][i] * z;
 }
 
 /* ---------- bitmaps ---------- */
@@ -562,7 +591,7 @@ EXPORT int STATE_engine_is_engine_empty(void)
 {
     for (int k = K_OBJ; k <= K_POLY; k++)
         for (int i = 0; i < tables[k].n; i++)
-            if (tables[k].items[i] && (k == K_OBJ || !((Poly *)tables[k].items[i])->detached)) return 0;
+            if (tables[k].items[i] && (k == K_OBJ || !(((Poly *)tables[k].items[i])->detached || ((Poly *)tables[k].items[i])->layer))) return 0;
     return 1;
 }
 
@@ -572,11 +601,11 @@ EXPORT void STATE_object_get_location1(unsigned object_handle, double location[3
     if (o) memcpy(location, o->loc, 3 * sizeof(double));
 }
 
-/* Where the object's x axis points. */
+/* Where the object heads: against its x axis, as its moves ahead go. */
 EXPORT void STATE_object_get_direction1(unsigned object_handle, double direction[3])
 {
     Obj *o = get(K_OBJ, object_handle);
-    if (o) memcpy(direction, o->ax[0], 3 * sizeof(double));
+    for (int k = 0; o && k < 3; k++) direction[k] = -o->ax[0][k];
 }
 
 EXPORT unsigned STATE_object_create(const char *name)
@@ -599,10 +628,7 @@ EXPORT unsigned STATE_polygon_add_point(unsigned polygon_handle, double xyz_bmpx
     Poly *p = get(K_POLY, polygon_handle);
     if (!p) return 0;
     poly_add_point(p, xyz_bmpxy[0], xyz_bmpxy[1], xyz_bmpxy[2], xyz_bmpxy[3], xyz_bmpxy[4]);
-    Point *pt = malloc(sizeof(Point));
-    pt->poly = polygon_handle;
-    pt->index = p->npts - 1;
-    return add(K_POINT, pt);
+    return point_handle(polygon_handle, p->npts - 1);
 }
 
 /* 0 (OK) once the polygon is part of the world. */

@@ -7,7 +7,7 @@
 
 #define EXPORT __attribute__((visibility("default")))
 
-enum { K_OBJ = 1, K_POLY, K_CAM, K_BMP, K_ANIM, K_SEQ, K_FONT, K_LIGHT, K_GROUP, K_POINT };
+enum { K_OBJ = 1, K_POLY, K_CAM, K_BMP, K_ANIM, K_SEQ, K_FONT, K_LIGHT, K_GROUP, K_POINT, K_SOUND, K_BMPANIM, K_TRACK };
 
 typedef struct { void **items; int n, cap; } Table;
 
@@ -17,6 +17,12 @@ typedef struct Poly {
     unsigned owner;            /* object handle, or 0 for a polygon of the world */
     unsigned group;
     int detached;              /* made by polygon_create and not yet added to the world or an object */
+    int layer;                 /* a 2D layer: its points are percentages of the window */
+    int patch;                 /* a mark laid on another polygon; rays pass it */
+    unsigned *point_handles;
+    unsigned second_bitmap, animation;
+    int translucent, rotated, mipmap;
+    unsigned char light[3], color[3];
     int enabled;
     unsigned bitmap;
     char name[64];
@@ -32,6 +38,10 @@ typedef struct Obj {
     unsigned anim, seq, bitmap;
     char name[256];
     Text *texts; int ntexts;
+    int non_collisional, chase_type;
+    double speed[3], force[3], friction, elasticity, max_speed;
+    double delete_at;          /* seconds on the render clock, 0 for never */
+    unsigned char light[3];
 } Obj;
 
 typedef struct Cam { double loc[3], ax[3][3], eye_distance; char name[64]; } Cam;
@@ -48,11 +58,15 @@ typedef struct Anim { char name[256]; unsigned first_seq; } Anim;
 
 typedef struct TextFont { char name[64]; int size, style; } TextFont;
 
-typedef struct Light { char name[64]; double dir[3]; int enabled; } Light;
+typedef struct Light { char name[64]; double dir[3], ambient[3], loc[3]; int enabled; } Light;
 
 typedef struct Group { char name[64]; } Group;
 
 typedef struct Point { unsigned poly; int index; } Point;
+
+typedef struct Sound { char file[256]; unsigned object; double distance, length, started; int volume, playing, loop; } Sound;
+
+typedef struct BmpAnim { char name[64]; unsigned bitmaps[64]; unsigned times[64]; int n; } BmpAnim;
 
 /* core.c */
 void *get(int kind, unsigned handle);
@@ -77,6 +91,10 @@ void axes_rotate(double ax[3][3], const double axis[3], double degrees);
 void space_axis(int space, int index, double own[3][3], double out[3]);
 void world_box(unsigned group, double box[2][3]);
 int poly_live(const Poly *p, Obj **owner);
+int poly_solid(const Poly *p, Obj **owner);
+unsigned point_handle(unsigned poly, int index);
+void poly_world_point(const Poly *p, int i, double out[3]);
+void advance_objects(double now);
 int ray_cast(const double from[3], const double to[3], unsigned *poly, unsigned *obj, double hit[3]);
 
 /* anim.c */
@@ -86,6 +104,8 @@ void advance_sequences(double seconds);
 
 unsigned STATE_camera_get_default_camera(void);
 unsigned STATE_object_create_from_file(const char *file_name);
+void STATE_object_delete(unsigned object_handle);
+unsigned ray_ignored_object(void);
 
 /* render.c */
 double now_seconds(void);

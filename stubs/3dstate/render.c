@@ -94,6 +94,12 @@ static void draw(Window win, unsigned camera)
         Obj *o;
         if (poly_live(p, &o)) draw_poly(dpy, win, gc, c, p, o);
     }
+    for (int i = 1; i <= count(K_POLY); i++) {
+        Poly *p = get(K_POLY, ((unsigned)K_POLY << 24) | i);
+        if (!p || !p->layer || !p->enabled || p->npts < 3) continue;
+        XDrawRectangle(dpy, win, gc, (int)(p->pts[0][0] * win_w / 100), (int)(p->pts[0][1] * win_h / 100),
+                       (unsigned)((p->pts[2][0] - p->pts[0][0]) * win_w / 100), (unsigned)((p->pts[2][1] - p->pts[0][1]) * win_h / 100));
+    }
     for (int i = 1; i <= count(K_OBJ); i++) {
         Obj *o = get(K_OBJ, ((unsigned)K_OBJ << 24) | i);
         for (int t = 0; o && o->enabled && t < o->ntexts; t++) {
@@ -126,6 +132,7 @@ EXPORT int STATE_engine_render(void *window_handle, unsigned camera_handle)
     last_render = now;
     if (window_handle) draw((Window)window_handle, camera_handle);
     advance_sequences(dt);
+    advance_objects(now);
     for (int t = 0; t < nscreen_texts; t++)
         if (screen_text_until[t] < now) {
             free(screen_texts[t].text);
@@ -145,6 +152,9 @@ void reset_render(void)
     win_h = 480;
     last_render = 0;
 }
+
+EXPORT int STATE_engine_get_rendering_window_width(void) { return win_w; }
+EXPORT int STATE_engine_get_rendering_window_height(void) { return win_h; }
 
 EXPORT void STATE_engine_set_background_color(int red, int green, int blue)
 {

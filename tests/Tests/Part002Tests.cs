@@ -120,7 +120,7 @@ public class Part002Tests : EngineTest
         {
             double[] dir = new double[3];
             _3D.STATE_object_get_direction1(Field<uint>(form, part), dir);
-            Assert.Equal(Math.Sin(Math.PI / 180), dir[1], 9);
+            Assert.Equal(-Math.Sin(Math.PI / 180), dir[1], 9);
         }
     }
 

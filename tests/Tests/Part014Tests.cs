@@ -103,7 +103,7 @@ public class Part014Tests : EngineTest
         Call(form, "timer_Tick", null, EventArgs.Empty);
         double[] dir = new double[3];
         _3D.STATE_object_get_direction1(obj, dir);
-        Assert.Equal(Math.Sin(0.4 * Math.PI / 180), dir[1], 9);
+        Assert.Equal(-Math.Sin(0.4 * Math.PI / 180), dir[1], 9);
 
         uint light = Field<uint>(form, "m_light");
         Assert.NotEqual(0u, light);
