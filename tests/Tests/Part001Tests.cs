@@ -13,7 +13,7 @@ public class Part001Tests : EngineTest
     ListBox List => Field<ListBox>(form, "listBox_sequences");
     uint Model => Field<uint>(form, "m_md2_object");
 
-    public Part001Tests() { form.Show(); }
+    public Part001Tests() { Show(form); }
 
     public override void Dispose() { form.Close(); base.Dispose(); }
 

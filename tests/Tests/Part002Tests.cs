@@ -13,7 +13,7 @@ public class Part002Tests : EngineTest
     uint Legs => Field<uint>(form, "m_legs_obj");
     uint Body => Field<uint>(form, "m_body_obj");
 
-    public Part002Tests() { form.Show(); }
+    public Part002Tests() { Show(form); }
 
     public override void Dispose() { form.Close(); base.Dispose(); }
 

@@ -12,7 +12,7 @@ public class Part007Tests : EngineTest
 
     public Part007Tests()
     {
-        form.Show();
+        Show(form);
         Assert.True((bool)Call(form, "load_world", FloorAndWall("yard.wld")));
     }
 

@@ -13,7 +13,7 @@ public class Part009Tests : EngineTest
     {
         // This part reaches the assets three levels up.
         Environment.CurrentDirectory = Path.GetDirectoryName(Here);
-        form.Show();
+        Show(form);
     }
 
     public override void Dispose() { form.Close(); base.Dispose(); }

@@ -13,7 +13,7 @@ public class Part014Tests : EngineTest
     readonly uint camera = _3D.STATE_camera_get_default_camera();
     ListBox Models => Field<ListBox>(form, "listBox_models");
 
-    public Part014Tests() { form.Show(); }
+    public Part014Tests() { Show(form); }
 
     public override void Dispose() { form.Close(); base.Dispose(); }
 

@@ -30,16 +30,32 @@ public abstract class EngineTest : IDisposable
         Environment.CurrentDirectory = Here;
         _3dstate._3D.STATE_engine_close();
         Directory.CreateDirectory(Dir);
-        closer.Tick += (s, e) =>
-        {
-            foreach (System.Windows.Forms.Form f in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().ToList())
-                if (f.Modal) { Dialogs.Add(f.Text); f.Close(); }
-        };
+        closer.Tick += CloseDialogs;
+        // A form that renders on Idle can keep the timer from its turn inside a modal loop.
+        System.Windows.Forms.Application.Idle += CloseDialogs;
         closer.Start();
+    }
+
+    void CloseDialogs(object sender, EventArgs e)
+    {
+        foreach (System.Windows.Forms.Form f in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().ToList())
+            if (f.Modal && f.Visible) { Dialogs.Add(f.Text); f.Close(); }
+    }
+
+    /// <summary>
+    /// Shows the form (its Load runs) and stops its rendering on Idle: the tests call its idle
+    /// pass themselves.
+    /// </summary>
+    protected static void Show(System.Windows.Forms.Form form)
+    {
+        form.Show();
+        FieldInfo idle = form.GetType().GetField("m_idleEventHandler", BindingFlags.Instance | BindingFlags.NonPublic);
+        if (idle != null) System.Windows.Forms.Application.Idle -= (EventHandler)idle.GetValue(form);
     }
 
     public virtual void Dispose()
     {
+        System.Windows.Forms.Application.Idle -= CloseDialogs;
         closer.Dispose();
         _3dstate._3D.STATE_engine_close();
         Directory.Delete(Dir, true);
