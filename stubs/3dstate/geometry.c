@@ -72,6 +72,16 @@ EXPORT int STATE_engine_2D_point_to_3D(int x, int y, double result[3], unsigned 
     return 0;
 }
 
+/* Where a point of the world shows in the window last rendered into: 0 (OK), or -1 behind the camera. */
+EXPORT int STATE_engine_3D_point_to_2D(double point3d[3], int point2d[2])
+{
+    double x, y;
+    if (project(get(K_CAM, STATE_camera_get_default_camera()), point3d, &x, &y) != 0) return -1;
+    point2d[0] = (int)lround(x);
+    point2d[1] = (int)lround(y);
+    return 0;
+}
+
 /* 1 when nothing stands between the two points; else 0, with the first polygon met and where. */
 EXPORT int STATE_engine_is_movement_possible(double start_location[3], double end_location[3], unsigned *intersected_polygon,
                                             double intersection[3], unsigned *blocking_object)

@@ -9,7 +9,8 @@
 static Obj *obj(unsigned h) { return get(K_OBJ, h); }
 static double clock_now;
 
-/* In an object's or camera's own space x points backward: a move of -d goes d ahead. */
+/* In an object's or camera's own space x points backward: a move of -d goes d ahead. The axes
+   given are flipped on x when backward_x says they hold the forward direction there. */
 static void own_move(double loc[3], double ax[3][3], int backward_x, double x, double y, double z)
 {
     for (int k = 0; k < 3; k++) loc[k] += (backward_x ? -ax[0][k] : ax[0][k]) * x + ax[1][k] * y + ax[2][k] * z;
@@ -21,12 +22,8 @@ EXPORT void STATE_object_move(unsigned object_handle, int space_flag, double x, 
     Cam *c = get(K_CAM, STATE_camera_get_default_camera());
     double world[3][3] = { { 1, 0, 0 }, { 0, 1, 0 }, { 0, 0, 1 } };
     if (!o) return;
-    if (space_flag == 1) {
-        double back[3][3] = { { -o->ax[0][0], -o->ax[0][1], -o->ax[0][2] } };
-        memcpy(back[1], o->ax[1], sizeof back[1]);
-        memcpy(back[2], o->ax[2], sizeof back[2]);
-        own_move(o->loc, back, 0, x, y, z);
-    } else own_move(o->loc, space_flag == 2 ? c->ax : world, space_flag == 2, x, y, z);
+    /* An object's x axis is its own backward one; a camera's x axis is where it looks. */
+    own_move(o->loc, space_flag == 1 ? o->ax : space_flag == 2 ? c->ax : world, space_flag == 2, x, y, z);
     obj_moved(o);
 }
 

@@ -49,6 +49,7 @@ public abstract class EngineTest : IDisposable
     protected static void Show(System.Windows.Forms.Form form)
     {
         form.Show();
+        form.Activate();
         FieldInfo idle = form.GetType().GetField("m_idleEventHandler", BindingFlags.Instance | BindingFlags.NonPublic);
         if (idle != null) System.Windows.Forms.Application.Idle -= (EventHandler)idle.GetValue(form);
     }
@@ -75,6 +76,25 @@ public abstract class EngineTest : IDisposable
     {
         using (Process p = Process.Start(new ProcessStartInfo("xdotool", args) { UseShellExecute = false }))
             p.WaitForExit();
+    }
+
+    /// <summary>
+    /// Copies the repository's asset folders into the test's folder and works from four levels
+    /// below it, so a part loads the files the test puts there.
+    /// </summary>
+    protected void AssetsInDir(params string[] folders)
+    {
+        string root = Path.GetFullPath(Path.Combine(Here, "..", "..", "..", ".."));
+        foreach (string folder in folders)
+            foreach (string file in Directory.GetFiles(Path.Combine(root, folder), "*", SearchOption.AllDirectories))
+            {
+                string target = Path.Combine(Dir, file.Substring(root.Length + 1));
+                Directory.CreateDirectory(Path.GetDirectoryName(target));
+                File.Copy(file, target, true);
+            }
+        string work = Path.Combine(Dir, "a", "b", "c", "d");
+        Directory.CreateDirectory(work);
+        Environment.CurrentDirectory = work;
     }
 
     /// <summary>
