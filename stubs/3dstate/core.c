@@ -322,6 +322,15 @@ static int load_obj_text(Obj *o, unsigned owner, const char *text)
             vt[nvt][0] = a; vt[nvt][1] = b; nvt++;
         } else if ((line[0] == 'g' || line[0] == 'o') && line[1] == ' ') {
             snprintf(name, sizeof name, "%s", line + 2);
+        } else if (line[0] == 'l' && line[1] == ' ') {
+            double (*pts)[3] = NULL;
+            int n = 0, iv;
+            for (char *tok = strtok(line + 2, " \t"); tok; tok = strtok(NULL, " \t"))
+                if (sscanf(tok, "%d", &iv) == 1 && (iv = iv < 0 ? iv + nv + 1 : iv) >= 1 && iv <= nv) {
+                    pts = realloc(pts, (n + 1) * sizeof *pts);
+                    memcpy(pts[n++], v[iv - 1], sizeof *pts);
+                }
+            track_add(name, pts, n);
         } else if (sscanf(line, "usemtl %255s", word) == 1) {
             extern unsigned STATE_bitmap_load(const char *, int);
             bitmap = STATE_bitmap_load(word, -1);

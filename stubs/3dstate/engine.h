@@ -41,10 +41,20 @@ typedef struct Obj {
     int non_collisional, chase_type;
     double speed[3], force[3], friction, elasticity, max_speed;
     double delete_at;          /* seconds on the render clock, 0 for never */
+    int no_physics_collision, shadows;
+    unsigned track;            /* chased along a track: where on it, offset, falling height */
+    int track_point;
+    double track_offset[3], fall_height;
     unsigned char light[3];
 } Obj;
 
-typedef struct Cam { double loc[3], ax[3][3], eye_distance; char name[64]; } Cam;
+typedef struct Cam {
+    double loc[3], ax[3][3], eye_distance;
+    char name[64];
+    int chase_type;            /* chasing an object: behind it at the distance, plus the offset */
+    unsigned chased;
+    double chase_distance, chase_offset[3], chase_softness;
+} Cam;
 
 typedef struct Bmp { char name[256]; int w, h; unsigned char *rgba; } Bmp;
 
@@ -58,7 +68,9 @@ typedef struct Anim { char name[256]; unsigned first_seq; } Anim;
 
 typedef struct TextFont { char name[64]; int size, style; } TextFont;
 
-typedef struct Light { char name[64]; double dir[3], ambient[3], loc[3]; int enabled; } Light;
+typedef struct Light { char name[64]; double dir[3], ambient[3], loc[3], ambient_level, diffuse, specular; int enabled, type; } Light;
+
+typedef struct Track { char name[64]; double (*pts)[3]; int n; } Track;
 
 typedef struct Group { char name[64]; } Group;
 
@@ -95,6 +107,9 @@ int poly_solid(const Poly *p, Obj **owner);
 unsigned point_handle(unsigned poly, int index);
 void poly_world_point(const Poly *p, int i, double out[3]);
 void advance_objects(double now);
+void advance_chase(void);
+void track_add(const char *name, double (*pts)[3], int n);
+extern int ignore_dynamic_objects;
 int ray_cast(const double from[3], const double to[3], unsigned *poly, unsigned *obj, double hit[3]);
 
 /* anim.c */

@@ -46,7 +46,7 @@ int ray_cast(const double from[3], const double to[3], unsigned *poly, unsigned 
         unsigned h = ((unsigned)K_POLY << 24) | i;
         Poly *p = get(K_POLY, h);
         Obj *o;
-        if (!poly_solid(p, &o) || (p->owner && p->owner == ray_ignored_object())) continue;
+        if (!poly_solid(p, &o) || (p->owner && (p->owner == ray_ignored_object() || ignore_dynamic_objects))) continue;
         if (p->npts > cap) w = realloc(w, (cap = p->npts) * sizeof *w);
         for (int j = 0; j < p->npts; j++)
             if (o) obj_to_world(o, p->pts[j], w[j]); else memcpy(w[j], p->pts[j], sizeof w[j]);

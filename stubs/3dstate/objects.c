@@ -155,7 +155,7 @@ void advance_objects(double now)
         double to[3] = { o->loc[0] + o->speed[0], o->loc[1] + o->speed[1], o->loc[2] + o->speed[2] }, hit[3], plane[4];
         unsigned poly, by;
         ignored_object = h;
-        int blocked = !o->non_collisional && ray_cast(o->loc, to, &poly, &by, hit);
+        int blocked = !o->non_collisional && !o->no_physics_collision && ray_cast(o->loc, to, &poly, &by, hit);
         ignored_object = 0;
         if (blocked) {
             extern void STATE_polygon_get_plane(unsigned, double[4]);
@@ -174,13 +174,14 @@ unsigned ray_ignored_object(void) { return ignored_object; }
 
 /* ---------- heights above the ground ---------- */
 
-/* The ground straight below (or, failing that, above) a point, leaving out the object itself. */
-static int ground(unsigned self, const double p[3], double *z)
+/* The ground straight below (or, failing that and when asked, above) a point, leaving out the
+   object itself. */
+static int ground(unsigned self, const double p[3], double *z, int above_too)
 {
-    double down[3] = { p[0], p[1], p[2] - 1e7 }, up[3] = { p[0], p[1], p[2] + 1e7 }, hit[3];
+    double down[3] = { p[0], p[1], -1e12 }, up[3] = { p[0], p[1], 1e12 }, hit[3];
     unsigned poly, by;
     ignored_object = self;
-    int found = ray_cast(p, down, &poly, &by, hit) || ray_cast(p, up, &poly, &by, hit);
+    int found = ray_cast(p, down, &poly, &by, hit) || (above_too && ray_cast(p, up, &poly, &by, hit));
     ignored_object = 0;
     if (found) *z = hit[2];
     return found;
@@ -203,7 +204,7 @@ EXPORT int STATE_object_get_bottom_height_above_ground(unsigned object_handle, d
     *height_above = *height_below = 0;
     if (!o) return -1;
     bottom_center(o, p);
-    if (!ground(object_handle, p, &z)) return -1;
+    if (!ground(object_handle, p, &z, 1)) return -1;
     if (p[2] >= z) *height_above = p[2] - z; else *height_below = z - p[2];
     return 0;
 }
@@ -218,7 +219,7 @@ EXPORT double STATE_object_get_center_height_above_ground(unsigned object_handle
     Obj *o = obj(object_handle);
     double z;
     (void)polygon_check;
-    return o && ground(object_handle, o->loc, &z) ? o->loc[2] - z : 0;
+    return o && ground(object_handle, o->loc, &z, 1) ? o->loc[2] - z : 0;
 }
 
 /* Puts the object's lowest point on the ground below it. */
@@ -229,21 +230,22 @@ EXPORT int STATE_object_drop_down_fast(unsigned object_handle, double height_abo
     (void)height_above_ground; (void)polygon_check; (void)space_flag;
     if (!o) return -1;
     bottom_center(o, p);
-    if (!ground(object_handle, p, &z)) return -1;
+    if (!ground(object_handle, p, &z, 1)) return -1;
     o->loc[2] -= p[2] - z;
     obj_moved(o);
     return 0;
 }
 
+/* 1 and the height when there is ground below the camera, else 0. */
 EXPORT unsigned STATE_camera_get_height_above_ground(unsigned camera_handle, int polygon_check, double *height)
 {
     Cam *c = get(K_CAM, camera_handle);
     double z;
     (void)polygon_check;
     *height = 0;
-    if (!c || !ground(0, c->loc, &z)) return 0;
+    if (!c || !ground(0, c->loc, &z, 0)) return 0;
     *height = c->loc[2] - z;
-    return c->loc[2] < z;
+    return 1;
 }
 
 EXPORT unsigned STATE_camera_create(const char *name)

@@ -133,6 +133,7 @@ EXPORT int STATE_engine_render(void *window_handle, unsigned camera_handle)
     if (window_handle) draw((Window)window_handle, camera_handle);
     advance_sequences(dt);
     advance_objects(now);
+    advance_chase();
     for (int t = 0; t < nscreen_texts; t++)
         if (screen_text_until[t] < now) {
             free(screen_texts[t].text);

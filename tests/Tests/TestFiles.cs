@@ -36,11 +36,21 @@ public abstract class EngineTest : IDisposable
         closer.Start();
     }
 
+    /// <summary>
+    /// Closes each dialog that shows, letting go of the held keys first as a person would.
+    /// </summary>
     void CloseDialogs(object sender, EventArgs e)
     {
         foreach (System.Windows.Forms.Form f in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().ToList())
-            if (f.Modal && f.Visible) { Dialogs.Add(f.Text); f.Close(); }
+            if (f.Modal && f.Visible)
+            {
+                if (held != null) { Xdotool("keyup " + held); held = null; }
+                Dialogs.Add(f.Text);
+                f.Close();
+            }
     }
+
+    static string held;
 
     /// <summary>
     /// Shows the form (its Load runs) and stops its rendering on Idle: the tests call its idle
@@ -68,8 +78,9 @@ public abstract class EngineTest : IDisposable
     protected static void Holding(string keys, Action action)
     {
         Xdotool("keydown " + keys);
+        held = keys;
         try { action(); }
-        finally { Xdotool("keyup " + keys); }
+        finally { if (held != null) Xdotool("keyup " + keys); held = null; }
     }
 
     protected static void Xdotool(string args)
@@ -116,6 +127,15 @@ public abstract class EngineTest : IDisposable
         File.WriteAllText(path, text.ToString());
         return path;
     }
+
+    /// <summary>
+    /// A box model of the given half size around the origin.
+    /// </summary>
+    protected string Box(string name, double h) => Obj(name,
+        new double[] { -h, -h, -h, h, -h, -h, h, h, -h, -h, h, -h },
+        new double[] { -h, -h, h, h, -h, h, h, h, h, -h, h, h },
+        new double[] { -h, -h, -h, h, -h, -h, h, -h, h, -h, -h, h },
+        new double[] { -h, h, -h, h, h, -h, h, h, h, -h, h, h });
 
     /// <summary>
     /// A floor 400 by 400 around the origin, and a wall across x = 100.
