@@ -300,7 +300,7 @@ EXPORT void STATE_object_disable(unsigned object_handle)
 
 /* Wavefront OBJ text: v, vt, f, g/o names, usemtl bitmaps. Faces go to the object, or to the world
    when o is NULL. */
-static int load_obj_text(Obj *o, unsigned owner, const char *text)
+static int load_obj_text(Obj *o, unsigned owner, const char *text, const char *file)
 {
     double (*v)[3] = NULL, (*vt)[2] = NULL;
     int nv = 0, nvt = 0;
@@ -332,8 +332,13 @@ static int load_obj_text(Obj *o, unsigned owner, const char *text)
                 }
             track_add(name, pts, n);
         } else if (sscanf(line, "usemtl %255s", word) == 1) {
-            extern unsigned STATE_bitmap_load(const char *, int);
-            bitmap = STATE_bitmap_load(word, -1);
+            /* The bitmap is looked for beside the file, then in its Bitmaps folder. */
+            char path[4096];
+            int dir = (int)(base_name(file) - file);
+            snprintf(path, sizeof path, "%.*s%s", dir, file, word);
+            bitmap = STATE_bitmap_load(path, -1);
+            snprintf(path, sizeof path, "%.*sBitmaps/%s", dir, file, word);
+            if (!bitmap) bitmap = STATE_bitmap_load(path, -1);
         } else if (line[0] == 'f' && line[1] == ' ') {
             unsigned h;
             Poly *p = poly_new(owner, &h);
@@ -370,7 +375,7 @@ EXPORT unsigned STATE_object_create_from_file(const char *file_name)
     if (dot) *dot = 0;
     Obj *o = obj_new(name, &h);
     int bad = strcasecmp(ext, "md2") == 0 ? load_md2(o, h, data, size, name)
-            : strcasecmp(ext, "md3") == 0 ? load_md3(o, h, data, size) : load_obj_text(o, h, (char *)data);
+            : strcasecmp(ext, "md3") == 0 ? load_md3(o, h, data, size) : load_obj_text(o, h, (char *)data, file_name);
     free(data);
     if (bad) { del(K_OBJ, h); return 0; }
     obj_center(o);
@@ -389,7 +394,7 @@ EXPORT int STATE_engine_load_world(const char *world_file, const char *world_dir
         Poly *p = get(K_POLY, h);
         if (p && !p->owner && !p->detached) { free(p->pts); free(p); del(K_POLY, h); }
     }
-    load_obj_text(NULL, 0, (char *)data);
+    load_obj_text(NULL, 0, (char *)data, world_file);
     free(data);
     return 0;
 }

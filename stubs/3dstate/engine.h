@@ -120,6 +120,9 @@ void advance_sequences(double seconds);
 unsigned STATE_camera_get_default_camera(void);
 unsigned STATE_object_create_from_file(const char *file_name);
 void STATE_object_delete(unsigned object_handle);
+unsigned STATE_bitmap_load(const char *file_name, int transparent_index);
+void STATE_bitmap_unload(unsigned bitmap_handle);
+unsigned STATE_group_create(const char *name);
 unsigned ray_ignored_object(void);
 
 /* render.c */

@@ -328,3 +328,21 @@ EXPORT void STATE_light2_set_location(unsigned light_handle, double location[3])
     Light *l = get(K_LIGHT, light_handle);
     if (l) memcpy(l->loc, location, sizeof l->loc);
 }
+
+/* A 3D text: one flat polygon, a unit high and as long as the text, with the text written on it. */
+EXPORT unsigned STATE_object_create_from_text(unsigned font_handle, const char *text, int red, int green, int blue, double depth)
+{
+    extern void STATE_object_add_text(unsigned, unsigned, const char *, int, int, int, double, double, double[3]);
+    unsigned h, ph;
+    if (!text) return 0;
+    Obj *o = obj_new(text, &h);
+    Poly *p = poly_new(h, &ph);
+    double len = strlen(text) * 0.6, pos[3] = { 0, 0, 0 };
+    poly_add_point(p, 0, -len / 2, -0.5, 0, 0);
+    poly_add_point(p, 0, len / 2, -0.5, 1, 0);
+    poly_add_point(p, 0, len / 2, 0.5, 1, 1);
+    poly_add_point(p, 0, -len / 2, 0.5, 0, 1);
+    obj_add_poly(o, ph);
+    STATE_object_add_text(h, font_handle, text, red, green, blue, len, depth, pos);
+    return h;
+}

@@ -2,6 +2,7 @@ extern alias part003;
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Windows.Forms;
 using part003::Airplane;
 using _3dstate;
 using Xunit;
@@ -21,6 +22,9 @@ public class Part003Tests : EngineTest
         foreach (string model in new[] { "airplane/f16.3dstate", "bombs/oildrum.3dstate", "effects/explosion.wld", "tanks/t72bm-tank_des.3dstate" })
             Box("models/" + model, 10);
         Show(form);
+        // The tests make the frames themselves: a repaint making one too would race their dialogs.
+        Field<PictureBox>(form, "pictureBox_rendering_window").Paint -=
+            (PaintEventHandler)Delegate.CreateDelegate(typeof(PaintEventHandler), form, "pictureBox_rendering_window_Paint");
     }
 
     public override void Dispose() { form.Close(); base.Dispose(); }

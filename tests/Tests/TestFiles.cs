@@ -42,15 +42,37 @@ public abstract class EngineTest : IDisposable
     void CloseDialogs(object sender, EventArgs e)
     {
         foreach (System.Windows.Forms.Form f in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().ToList())
-            if (f.Modal && f.Visible)
+            if (f.Modal && f.Visible && f != answered)
             {
+                // The same dialog may show again (a file dialog asked twice): it is answered anew
+                // once it has been hidden.
+                answered = f;
+                EventHandler hidden = null;
+                hidden = (o, a) => { if (!f.Visible) { answered = null; f.VisibleChanged -= hidden; } };
+                f.VisibleChanged += hidden;
                 if (held != null) { Xdotool("keyup " + held); held = null; }
                 Dialogs.Add(f.Text);
-                f.Close();
+                // A file dialog is answered as a person would: the next file's name typed, then Open.
+                object fileDialog = f.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)
+                    .Select(fi => fi.GetValue(f)).FirstOrDefault(v => v is System.Windows.Forms.FileDialog);
+                if (fileDialog != null && FileAnswers.Count > 0)
+                {
+                    ((System.Windows.Forms.FileDialog)fileDialog).FileName = FileAnswers.Dequeue();
+                    typeof(System.Windows.Forms.FileDialog).GetField("disable_form_closed_event", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(fileDialog, true);
+                    f.DialogResult = System.Windows.Forms.DialogResult.OK;
+                }
+                else
+                    f.Close();
             }
     }
 
+    /// <summary>
+    /// The files that the next file dialogs choose, in order.
+    /// </summary>
+    protected readonly Queue<string> FileAnswers = new Queue<string>();
+
     static string held;
+    System.Windows.Forms.Form answered;
 
     /// <summary>
     /// Shows the form (its Load runs) and stops its rendering on Idle: the tests call its idle
@@ -153,7 +175,12 @@ public abstract class EngineTest : IDisposable
 
     protected static T Field<T>(object target, string field)
     {
-        return (T)target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);
+        for (Type t = target.GetType(); t != null; t = t.BaseType)
+        {
+            FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+            if (f != null) return (T)f.GetValue(target);
+        }
+        throw new MissingFieldException(field);
     }
 
     protected static void SetField(object target, string field, object value)

@@ -450,6 +450,7 @@ namespace OneAgainst100Planes
             volume = sound_volume;
             object_attached = obj;
             distance_reach = sound_distance_reach;
+            Load();
         }
         
         private uint Load()
