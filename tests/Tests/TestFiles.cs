@@ -23,6 +23,7 @@ public abstract class EngineTest : IDisposable
     /// </summary>
     protected readonly List<string> Dialogs = new List<string>();
     readonly System.Windows.Forms.Timer closer = new System.Windows.Forms.Timer { Interval = 20 };
+    readonly System.Threading.Timer poster;
 
     protected EngineTest()
     {
@@ -31,6 +32,13 @@ public abstract class EngineTest : IDisposable
         _3dstate._3D.STATE_engine_close();
         Directory.CreateDirectory(Dir);
         closer.Tick += CloseDialogs;
+        // A form that renders on every pass can keep the loop from its timers and Idle; a call
+        // posted from another thread still gets its turn.
+        poster = new System.Threading.Timer(_ =>
+        {
+            System.Windows.Forms.Form modal = System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().ToList().FirstOrDefault(f => f.Modal);
+            try { modal?.BeginInvoke((Action)(() => CloseDialogs(null, EventArgs.Empty))); } catch (InvalidOperationException) { }
+        }, null, 200, 200);
         // A form that renders on Idle can keep the timer from its turn inside a modal loop.
         System.Windows.Forms.Application.Idle += CloseDialogs;
         closer.Start();
@@ -41,30 +49,41 @@ public abstract class EngineTest : IDisposable
     /// </summary>
     void CloseDialogs(object sender, EventArgs e)
     {
+        StopIdleRendering();
         foreach (System.Windows.Forms.Form f in System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().ToList())
-            if (f.Modal && f.Visible && f != answered)
+        {
+            if (!f.Modal || !f.Visible) continue;
+            if (held != null) { Xdotool("keyup " + held); held = null; }
+            // A file dialog is answered as a person would: the next file chosen, then Open.
+            object fileDialog = f.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)
+                .Select(fi => fi.GetValue(f)).FirstOrDefault(v => v is System.Windows.Forms.FileDialog);
+            if (!showing.Contains(f))
             {
-                // The same dialog may show again (a file dialog asked twice): it is answered anew
-                // once it has been hidden.
-                answered = f;
-                EventHandler hidden = null;
-                hidden = (o, a) => { if (!f.Visible) { answered = null; f.VisibleChanged -= hidden; } };
-                f.VisibleChanged += hidden;
-                if (held != null) { Xdotool("keyup " + held); held = null; }
+                // Each showing counts once, however many tries it takes to close; the same
+                // dialog may show again (a file dialog asked twice) once it has been hidden.
+                showing.Add(f);
                 Dialogs.Add(f.Text);
-                // A file dialog is answered as a person would: the next file's name typed, then Open.
-                object fileDialog = f.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)
-                    .Select(fi => fi.GetValue(f)).FirstOrDefault(v => v is System.Windows.Forms.FileDialog);
+                EventHandler hidden = null;
+                hidden = (o, a) => { if (!f.Visible) { showing.Remove(f); f.VisibleChanged -= hidden; } };
+                f.VisibleChanged += hidden;
                 if (fileDialog != null && FileAnswers.Count > 0)
                 {
                     ((System.Windows.Forms.FileDialog)fileDialog).FileName = FileAnswers.Dequeue();
                     typeof(System.Windows.Forms.FileDialog).GetField("disable_form_closed_event", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(fileDialog, true);
                     f.DialogResult = System.Windows.Forms.DialogResult.OK;
+                    f.BeginInvoke((Action)(() => { }));
+                    continue;
                 }
-                else
-                    f.Close();
             }
+            if (f.DialogResult == System.Windows.Forms.DialogResult.None)
+                f.DialogResult = System.Windows.Forms.DialogResult.Cancel;
+            // Mono's modal loop looks at the result only after a message; a form that renders on
+            // Idle sends none, so one is posted.
+            f.BeginInvoke((Action)(() => { }));
+        }
     }
+
+    readonly HashSet<System.Windows.Forms.Form> showing = new HashSet<System.Windows.Forms.Form>();
 
     /// <summary>
     /// The files that the next file dialogs choose, in order.
@@ -72,24 +91,36 @@ public abstract class EngineTest : IDisposable
     protected readonly Queue<string> FileAnswers = new Queue<string>();
 
     static string held;
-    System.Windows.Forms.Form answered;
 
     /// <summary>
     /// Shows the form (its Load runs) and stops its rendering on Idle: the tests call its idle
     /// pass themselves.
     /// </summary>
-    protected static void Show(System.Windows.Forms.Form form)
+    protected void Show(System.Windows.Forms.Form form)
     {
+        shown = form;
         form.Show();
         form.Activate();
-        FieldInfo idle = form.GetType().GetField("m_idleEventHandler", BindingFlags.Instance | BindingFlags.NonPublic);
-        if (idle != null) System.Windows.Forms.Application.Idle -= (EventHandler)idle.GetValue(form);
+        StopIdleRendering();
     }
+
+    /// <summary>
+    /// Takes the shown form's rendering off Idle, also while its Load still shows a dialog, when
+    /// Mono would otherwise spin on Idle and never come back to the dialog.
+    /// </summary>
+    void StopIdleRendering()
+    {
+        FieldInfo idle = shown?.GetType().GetField("m_idleEventHandler", BindingFlags.Instance | BindingFlags.NonPublic);
+        if (idle != null && idle.GetValue(shown) != null) System.Windows.Forms.Application.Idle -= (EventHandler)idle.GetValue(shown);
+    }
+
+    System.Windows.Forms.Form shown;
 
     public virtual void Dispose()
     {
         System.Windows.Forms.Application.Idle -= CloseDialogs;
         closer.Dispose();
+        poster.Dispose();
         _3dstate._3D.STATE_engine_close();
         Directory.Delete(Dir, true);
     }
