@@ -36,26 +36,21 @@ EXPORT void STATE_camera_set_distance_from_eye(unsigned camera_handle, double di
     if (c) c->eye_distance = distance;
 }
 
-/* Turns around the world's (0) or the camera's own (else) y axis; the camera's y points right, so
-   a positive angle looks up. */
-EXPORT void STATE_camera_rotate_y(unsigned camera_handle, double degrees, int space_flag)
+/* Turns around the world's (0) or the camera's own (else) axis of that index. */
+static void rotate(unsigned camera_handle, int index, double degrees, int space_flag)
 {
     Cam *c = cam(camera_handle);
     double axis[3];
     if (!c) return;
-    space_axis(space_flag ? 1 : 0, 1, c->ax, axis);
+    space_axis(space_flag ? 1 : 0, index, c->ax, axis);
     axes_rotate(c->ax, axis, degrees);
 }
 
-/* Turns around the world's (0) or the camera's own (else) z axis; positive turns left. */
-EXPORT void STATE_camera_rotate_z(unsigned camera_handle, double degrees, int space_flag)
-{
-    Cam *c = cam(camera_handle);
-    double axis[3];
-    if (!c) return;
-    space_axis(space_flag ? 1 : 0, 2, c->ax, axis);
-    axes_rotate(c->ax, axis, degrees);
-}
+/* The camera's y axis points right, so a positive angle looks up. */
+EXPORT void STATE_camera_rotate_y(unsigned camera_handle, double degrees, int space_flag) { rotate(camera_handle, 1, degrees, space_flag); }
+
+/* A positive angle turns left. */
+EXPORT void STATE_camera_rotate_z(unsigned camera_handle, double degrees, int space_flag) { rotate(camera_handle, 2, degrees, space_flag); }
 
 /* The angle of the view above the horizon, keeping the heading; 0 is level. */
 EXPORT void STATE_camera_set_tilt(unsigned camera_handle, double degrees)
