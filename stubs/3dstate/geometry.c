@@ -133,23 +133,9 @@ EXPORT void STATE_polygon_set_group(unsigned polygon_handle, unsigned group_hand
 /* The centre of the box around the group's polygons; group 0 is the whole world. */
 EXPORT void STATE_group_get_location(unsigned group_handle, double *x, double *y, double *z)
 {
-    double lo[3], hi[3];
-    int any = 0;
-    for (int i = 1; i <= count(K_POLY); i++) {
-        Poly *p = get(K_POLY, ((unsigned)K_POLY << 24) | i);
-        Obj *o = p && p->owner ? get(K_OBJ, p->owner) : NULL;
-        if (!p || p->detached || (group_handle && p->group != group_handle) || (p->owner && !o)) continue;
-        for (int j = 0; j < p->npts; j++) {
-            double w[3];
-            if (o) obj_to_world(o, p->pts[j], w); else memcpy(w, p->pts[j], sizeof w);
-            for (int k = 0; k < 3; k++) {
-                if (!any || w[k] < lo[k]) lo[k] = w[k];
-                if (!any || w[k] > hi[k]) hi[k] = w[k];
-            }
-            any = 1;
-        }
-    }
-    *x = any ? (lo[0] + hi[0]) / 2 : 0;
-    *y = any ? (lo[1] + hi[1]) / 2 : 0;
-    *z = any ? (lo[2] + hi[2]) / 2 : 0;
+    double box[2][3];
+    world_box(group_handle, box);
+    *x = (box[0][0] + box[1][0]) / 2;
+    *y = (box[0][1] + box[1][1]) / 2;
+    *z = (box[0][2] + box[1][2]) / 2;
 }
