@@ -125,6 +125,8 @@ namespace _3D_animation1
 
             if (_3D.STATE_engine_is_engine_empty() == 1)
                 return; // No objects to render
+            // Mono raises Idle inside a modal dialog's loop too; nothing here runs while one is open.
+            foreach (Form form in Application.OpenForms) if (form.Modal) return;
 
             // From the page created on our C# form for rendering, we get a Windows handle.
             // We pass this handle to the STATE SDK, so it will render to it.
@@ -141,14 +143,6 @@ namespace _3D_animation1
             // slightly turn them
             if (checkBox_auto_turn.Checked)
                 _3D.STATE_object_rotate_z(m_md2_object, ANGLES, 1);
-
-            // Force redrawing the form, so we will see what we have done since last call.
-
-            // We could pass an area to force redraw only that particular area.
-            System.Drawing.Rectangle area = new System.Drawing.Rectangle(0, 0, 0, 0);
-            // Queuing a repaint gives the message loop more work, so Idle fires again afterwards
-            // and rendering keeps going.
-            this.Invalidate(area, false);
 
             // Now our job is done, we return. OnIdle will be called by the GUI when there are not messages in the queue.
         }

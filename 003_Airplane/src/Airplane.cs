@@ -416,6 +416,8 @@ namespace Airplane
             // check if engine is empty
             if (_3dstate._3D.STATE_engine_is_engine_empty() == 1)
                 return;
+            // Mono raises Idle inside a modal dialog's loop too; nothing here runs while one is open.
+            foreach (Form form in Application.OpenForms) if (form.Modal) return;
 
             // The engine draws straight into the picture box's native window.
             IntPtr window_handle = pictureBox_rendering_window.Handle;
@@ -423,14 +425,11 @@ namespace Airplane
             _3dstate._3D.STATE_3D_card_set_texture_tiling_mode(3);        // mirror
 
             // Key polling happens every frame, so a key held down repeats its action each frame
-            // (the F1 popup, fog scaling, speed steps).
+            // (fog scaling, speed steps).
             move_plane();
             check_whether_a_bomb_is_fired();
             check_whether_a_bomb_has_to_explode();
             change_settings_according_to_keyboard_input();
-
-            // make sure we get more OnIdle events
-            make_sure_we_get_more_OnIdle_events();
         }
 
         /// <summary>
@@ -460,16 +459,6 @@ namespace Airplane
             // make sure the camera doesnt go under the ground
             check_that_the_camera_doesnt_go_under_the_ground();
         }
-
-        /// <summary>
-        /// Invalidating an empty rectangle makes the message loop go idle again, so OnIdle keeps
-        /// firing even without input.
-        /// </summary>
-        private void make_sure_we_get_more_OnIdle_events()
-        {
-            Rectangle r0 = new Rectangle(0, 0, 0, 0);
-            this.Invalidate(r0, false);
-	    }		
 
         /// <summary>
         /// Rendering on Paint as well keeps the view drawn during resizes and uncovering, when the
@@ -525,8 +514,8 @@ namespace Airplane
         }
 
         /// <summary>
-        /// Modal popup; while it is open the idle loop stops. F1 is checked every frame, so it can
-        /// reopen as soon as it is closed if the key is still held.
+        /// Modal popup; while it is open the idle loop stops. F1 opens it once per press, so a
+        /// key still held when it closes does not reopen it.
         /// </summary>
         void show_help_popup()
         {
@@ -782,8 +771,8 @@ namespace Airplane
         private void change_settings_according_to_keyboard_input()
         {
             // show help popup if user pressed F1
-            if (_3dstate._3D.STATE_utilities_get_keyboard_key_state(
-                112 /* ascii value for F1 key*/) < 0)
+            if ((_3dstate._3D.STATE_utilities_get_keyboard_key_state(
+                112 /* ascii value for F1 key*/) & 1) != 0)
                 show_help_popup();
 
             // camera settings:

@@ -565,9 +565,9 @@ namespace Tank
 
 		private void change_settings_according_to_keyboard_input ()
 		{
-			// A negative key state means the key is held down now. The help popup is modal and
-			// stops the frame until it is closed.
-			if (_3DST.STATE_utilities_get_keyboard_key_state(0x70/*VK_F1*/) < 0)
+			// Bit 0 is set once per press, so holding F1 opens one popup. The help popup is modal
+			// and stops the frame until it is closed.
+			if ((_3DST.STATE_utilities_get_keyboard_key_state(0x70/*VK_F1*/) & 1) > 0)
 				show_help_popup();
 			change_fog_settings_according_to_keyboard_input();
 		}
@@ -976,26 +976,14 @@ namespace Tank
 				return;
 			if (_3DST.STATE_engine_is_engine_empty() == 1)
 				return;
+			// Mono raises Idle inside a modal dialog's loop too; nothing here runs while one is open.
+			foreach (Form form in Application.OpenForms) if (form.Modal) return;
 			IntPtr ptr = pictureBox_rendering_window.Handle;
 			_3DST.STATE_engine_render(ptr,0);
 			check_whether_a_bomb_is_fired();
 			check_whether_a_bomb_has_to_explode();
 			change_settings_according_to_keyboard_input();
 			move_tank();
-			make_sure_we_get_more_OnIdle_events();
-		}
-
-		private void make_sure_we_get_more_OnIdle_events ()
-		{
-			//In the OnIdle handler we will do something, and state that
-			//we want more OnIdle events.
-			//Idle happens only when there are no windows messages. When we process
-			//too many windows messages, it is possible that OnIdle events will not
-			//be triggered... So after processing a frame, if we still feel that we
-			//want more OnIdle events, we will invalidate a tiny rectangle (0,0,0,0)
-			//which causes a WM_PAINT event every so often.
-			Rectangle rect = new Rectangle(0,0,0,0);
-			this.Invalidate(rect,false);
 		}
 
 		/// <summary>

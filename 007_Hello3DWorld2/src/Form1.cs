@@ -142,19 +142,18 @@ namespace Hello_3D_World2
         {
             //local variables
             System.IntPtr hdc;  // Handle to a device context.
-            System.Drawing.Rectangle bounds;
 
             // Idle may still fire while the form closes, so rendering stops once closing has
             // begun.
             if (m_exiting) return;
             // Nothing is drawn when the world failed to load.
             if (_3D.STATE_engine_is_engine_empty() == 1) return;
+            // Mono raises Idle inside a modal dialog's loop too; nothing here runs while one is open.
+            foreach (Form form in Application.OpenForms) if (form.Modal) return;
             move_camera_according_to_keyboard_input();
             hdc = pictureBox_rendering_window.Handle;
    
             _3D.STATE_engine_render(hdc, 0);
-            bounds = new System.Drawing.Rectangle(0, 0, 0, 0);
-            Invalidate(bounds, false);
         }
 
 

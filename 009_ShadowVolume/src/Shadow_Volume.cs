@@ -116,6 +116,8 @@ namespace Shadow_Volume
             // be called once this flag is set.
             if (m_exiting == true)
                 return;
+            // Mono raises Idle inside a modal dialog's loop too; nothing here runs while one is open.
+            foreach (Form form in Application.OpenForms) if (form.Modal) return;
 
             // Keep rendering until we exit.
             if (_3D.STATE_engine_is_engine_empty() != 1)
@@ -126,13 +128,6 @@ namespace Shadow_Volume
                 // Rendering needs the picture box's native handle, and reading Handle creates that
                 // window if it does not exist yet.
                 _3D.STATE_engine_render(window_handle, 0);
-
-                // Force the form to invalidate and therefore repaint.
-                System.Drawing.Rectangle rect =
-                    new System.Drawing.Rectangle(0, 0, 0, 0);
-                // An empty rectangle marks no area dirty on the form; the picture box's own Paint
-                // handler also calls OnIdle, so repaints render a frame too.
-                this.Invalidate(rect, false);
             }
         }
 

@@ -68,6 +68,8 @@ namespace terrain
                 return;
             if (_3dstate._3D.STATE_engine_is_engine_empty() == 1)
                 return;
+            // Mono raises Idle inside a modal dialog's loop too; nothing here runs while one is open.
+            foreach (Form form in Application.OpenForms) if (form.Modal) return;
 
             move_camera_according_to_keyboard_input();
 
@@ -79,9 +81,6 @@ namespace terrain
             // finished.
             if (m_thread_active == false && button_create_terrain.Text == "Stop")
                 button_create_terrain.Text = "Create Terrain";
-
-            Rectangle screen_rect = new Rectangle(0, 0, 0, 0);
-            this.Invalidate(screen_rect, false);
         }
 
         private void move_camera_according_to_keyboard_input()

@@ -77,6 +77,8 @@ namespace TrainYard
             // Nothing is loaded, for example after load_world failed, so skip input and rendering.
             if (_3dstate._3D.STATE_engine_is_engine_empty() == 1)
                 return;
+            // Mono raises Idle inside a modal dialog's loop too; nothing here runs while one is open.
+            foreach (Form form in Application.OpenForms) if (form.Modal) return;
 
             move_camera_according_to_keyboard_input();
 
@@ -89,11 +91,6 @@ namespace TrainYard
 
             IntPtr windowHandle = pictureBox_rendering_window.Handle;
             _3dstate._3D.STATE_engine_render(windowHandle, 0);
-
-            // An empty rectangle is passed to invalidate the whole window; the false argument
-            // leaves child controls out.
-            Rectangle r_inval = new Rectangle(0, 0, 0, 0);  //invaldate the whole window
-            this.Invalidate(r_inval, false);  //force "Paint".
         }
 
         private void move_camera2(Double step)

@@ -348,6 +348,8 @@ namespace TrainYard2
             // skipped.
             if (_3dstate._3D.STATE_engine_is_engine_empty() == 1)
                 return;
+            // Mono raises Idle inside a modal dialog's loop too; nothing here runs while one is open.
+            foreach (Form form in Application.OpenForms) if (form.Modal) return;
 
             // The camera is placed before the crosshair is computed and before the model moves, so
             // the crosshair is projected with this cycle's camera.
@@ -369,13 +371,6 @@ namespace TrainYard2
             move_object_according_to_keyboard_input();
             IntPtr hWnd = pictureBox_rendering_window.Handle;
             _3dstate._3D.STATE_engine_render(hWnd, m_camera);
-
-            // rendering takes a while so let's invalidate here to make sure that the graphics will be shown after
-            // completing the rendering.
-            Rectangle rc = new Rectangle(0, 0, 0, 0);
-            // An empty rectangle is invalidated so the form gets a paint message after rendering
-            // without repainting any area.
-            Invalidate(rc, false);
         }
 
         private UInt32 set_crosshair_location(double[] hitting_point, out UInt32 object_aimed)

@@ -116,8 +116,20 @@ public class Part003Tests : EngineTest
         SetField(form, "m_fog_visible_distance", 99000000.0);
         Holding("k", Idle);
         Assert.Equal(100000000, Field<double>(form, "m_fog_visible_distance"));
+    }
 
-        Holding("F1", Idle);
-        Assert.True(Dialogs.Count > 1 && Dialogs.TrueForAll(d => d == "Instructions"));
+    [Fact]
+    public void Nothing_runs_while_a_dialog_is_open_and_a_held_F1_opens_one_help_popup()
+    {
+        // Mono raises Idle inside a modal dialog's loop, as this call from one does.
+        double x = Loc(Plane)[0];
+        Form dialog = new Form { Text = "Dialog" };
+        dialog.Shown += (s, e) => Holding("F1", Idle);
+        dialog.ShowDialog();
+        Assert.Equal(x, Loc(Plane)[0]);
+        Xdotool("keydown F1");
+        try { Idle(); Idle(); }
+        finally { Xdotool("keyup F1"); }
+        Assert.Equal(new[] { "Instructions", "Dialog", "Instructions" }, Dialogs);
     }
 }

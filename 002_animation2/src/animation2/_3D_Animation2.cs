@@ -45,6 +45,8 @@ namespace animation2
         {
             if (m_exiting) return;
             if (StateEngine3D.STATE_engine_is_engine_empty() == 1) return;
+            // Mono raises Idle inside a modal dialog's loop too; nothing here runs while one is open.
+            foreach (Form form in Application.OpenForms) if (form.Modal) return;
             System.IntPtr hDC = pictureBox_rendering_window.Handle;
 
             StateEngine3D.STATE_engine_render(hDC, 0);
@@ -58,9 +60,6 @@ namespace animation2
             // weapon are connected to the legs in load_model.
             if (checkBox_auto_turn.Checked)
                 StateEngine3D.STATE_object_rotate_z(m_legs_obj, ANGLES, TransformationSpace.TS_GLOBAL);
-
-            System.Drawing.Rectangle rc = new System.Drawing.Rectangle(0, 0, 0, 0);
-            this.Invalidate(rc, false);
         }
 
         private void zoom_camera()

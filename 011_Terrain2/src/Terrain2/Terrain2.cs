@@ -248,13 +248,12 @@ namespace Terrain2
             // Nothing is rendered or moved while the engine holds no world.
             if (1 == StateApi.STATE_engine_is_engine_empty())
                 return;
+            // Mono raises Idle inside a modal dialog's loop too; nothing here runs while one is open.
+            foreach (Form form in Application.OpenForms) if (form.Modal) return;
             move_camera_according_to_keyboard_input();
 
             IntPtr hwnd = pictureBox_rendering_window.Handle;
             StateApi.STATE_engine_render(hwnd, 0);
-
-            Rectangle empty_rect = new Rectangle(0, 0, 0, 0);
-            Invalidate(empty_rect, false);
         }
     
         /// <summary>
