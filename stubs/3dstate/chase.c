@@ -67,7 +67,8 @@ static void head_along(Obj *o, const double d[3])
 }
 
 /* Objects on a track go toward its next point at their speed, round and round, and those that fall
-   from it stand that high above the ground; a chasing camera goes behind its object. */
+   from it stand that high above the ground, going toward the point across the ground; a chasing
+   camera goes behind its object. */
 void advance_chase(void)
 {
     for (int i = 1; i <= count(K_OBJ); i++) {
@@ -78,6 +79,7 @@ void advance_chase(void)
         for (int guard = 0; guard < t->n && left > 0; guard++) {
             double *p = t->pts[o->track_point % t->n];
             double d[3] = { p[0] + o->track_offset[0] - o->loc[0], p[1] + o->track_offset[1] - o->loc[1], p[2] + o->track_offset[2] - o->loc[2] };
+            if (o->fall_height > 0) d[2] = 0;
             double l = sqrt(v_dot(d, d));
             head_along(o, d);
             if (l > left) {
@@ -124,11 +126,12 @@ EXPORT double STATE_object_get_tilt(unsigned object_handle)
     return o ? asin(fmax(-1, fmin(1, -o->ax[0][2]))) * 180 / M_PI : 0;
 }
 
-/* The roll around the heading: 0 while the object's y axis lies level. */
+/* The roll around the heading: 0 while the object's y axis lies level; a turn about its own x axis
+   by some degrees takes as many off it, as set_bank counts. */
 EXPORT double STATE_object_get_bank(unsigned object_handle)
 {
     Obj *o = obj(object_handle);
-    return o ? atan2(o->ax[1][2], o->ax[2][2]) * 180 / M_PI : 0;
+    return o ? atan2(-o->ax[1][2], o->ax[2][2]) * 180 / M_PI : 0;
 }
 
 EXPORT void STATE_object_set_tilt(unsigned object_handle, double degrees)

@@ -113,7 +113,7 @@ static void draw(Window win, unsigned camera)
     for (int t = 0; t < nscreen_texts; t++) {
         Text *s = &screen_texts[t];
         XSetForeground(dpy, gc, s->r << 16 | s->g << 8 | s->b);
-        XDrawString(dpy, win, gc, s->x, s->y + 12, s->text, strlen(s->text));
+        XDrawString(dpy, win, gc, s->x * win_w / 100, s->y * win_h / 100 + 12, s->text, strlen(s->text));
     }
     XFreeGC(dpy, gc);
     XFlush(dpy);
@@ -172,7 +172,8 @@ EXPORT unsigned STATE_font_create(const char *font_name, int size, int style)
     return add(K_FONT, f);
 }
 
-/* A text stays on the screen for timeout milliseconds; a new text at the same place replaces it. */
+/* A text stays on the screen for timeout milliseconds; a new text at the same place replaces it.
+   Its x and y are percentages of the window, as a layer's points are. */
 EXPORT void STATE_font_write_text(unsigned font_handle, const char *text, int x, int y, int red, int green, int blue,
                                   int alpha, unsigned flags, int timeout)
 {

@@ -78,6 +78,37 @@ public class Part003Tests : EngineTest
     }
 
     [Fact]
+    public void Left_and_right_turn_the_plane_their_way_and_it_levels_after_release()
+    {
+        // The plane heads along -x, so its left is -y.
+        Holding("Left", () => { for (int i = 0; i < 5; i++) Idle(); });
+        for (int i = 0; i < 150; i++) Idle();
+        double[] dir = new double[3];
+        _3D.STATE_object_get_direction1(Plane, dir);
+        Assert.True(dir[1] < -0.05);
+        Assert.InRange(_3D.STATE_object_get_bank(Plane), -0.5, 0.5);
+        Assert.InRange(_3D.STATE_object_get_tilt(Plane), -0.5, 0.5);
+        Holding("Right", () => { for (int i = 0; i < 10; i++) Idle(); });
+        for (int i = 0; i < 150; i++) Idle();
+        _3D.STATE_object_get_direction1(Plane, dir);
+        Assert.True(dir[1] > 0.05);
+    }
+
+    [Fact]
+    public void The_enemy_tank_drives_along_its_track_over_the_ground()
+    {
+        uint tank = Field<uint>(form, "m_enemy_tank1");
+        Idle();
+        double[] start = Loc(tank), dir = new double[3];
+        for (int i = 0; i < 10; i++) Idle();
+        _3D.STATE_object_get_direction1(tank, dir);
+        // Toward the track's first point at (0, 0), at 900 a frame, level and on the ground.
+        Assert.Equal(Math.Sqrt(start[0] * start[0] + start[1] * start[1]) - 9000, Math.Sqrt(Loc(tank)[0] * Loc(tank)[0] + Loc(tank)[1] * Loc(tank)[1]), 3);
+        Assert.Equal(start[2], Loc(tank)[2], 3);
+        Assert.Equal(0, dir[2], 6);
+    }
+
+    [Fact]
     public void M_drops_a_bomb_at_most_every_300_ms_that_explodes_on_the_ground()
     {
         _3D.STATE_object_set_location(Plane, 0, 0, 100000);
