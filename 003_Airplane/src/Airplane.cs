@@ -40,10 +40,10 @@ namespace Airplane
         private uint m_explosion_object;
         /// <summary>
         /// Filled by load_world as [min or max, axis]: row 0 holds the minimum corner and row 1 the
-        /// maximum corner, with x, y and z in columns 0 to 2. It stays null if the world fails to
-        /// load.
+        /// maximum corner, with x, y and z in columns 0 to 2. It stays all zero if the world fails
+        /// to load.
         /// </summary>
-        private double[,] m_world_bounding_box;
+        private double[,] m_world_bounding_box = new double[2, 3];
 	    private UInt32 m_track1;
         private uint m_enemy_plane1;
         private uint m_enemy_tank1;
@@ -372,7 +372,6 @@ namespace Airplane
             }
 			
             // get world dimensions (right, left, forward, back, up, down)
-            m_world_bounding_box = new double[2, 3];
             _3dstate._3D.STATE_group_get_bounding_box(0 /* STATE_ALL_GROUPS */, m_world_bounding_box);
             // Extents on x and y. For example, a world spanning 0 to 4,000,000 on x and 0 to
             // 3,000,000 on y gives 4,000,000, so the eye distance set below becomes 1000.
@@ -883,8 +882,8 @@ namespace Airplane
 
             for (int i = 0; i < 2; i++)
             {
-                // Uses m_world_bounding_box, so load_world must have succeeded before the first
-                // frame.
+                // Uses m_world_bounding_box, which stays all zero if load_world failed, so the
+                // plane is then kept at the middle.
                 if (plane_location[i] > m_world_bounding_box[1, i] * 0.9 ||
                     plane_location[i] < m_world_bounding_box[0, i] * 0.9)
                 {

@@ -23,6 +23,10 @@ namespace Alpha_Transparency
         private Modes  m_mode        = Modes.Decrease_Alpha;
         private int    m_delay_count = 0;
         private Boolean m_exiting = false;
+        /// <summary>
+        /// The logo's corner colour as it was loaded, which marks its exterior.
+        /// </summary>
+        private byte[] m_exterior_colour = new byte[4];
 
         public AlphaTransparency()
         {
@@ -63,6 +67,7 @@ namespace Alpha_Transparency
             m_logo_bmp = _3D.STATE_bitmap_get_handle("3dstate_logo", -1);
             if (m_logo_bmp==0)
                 return;
+            _3D.STATE_bitmap_get_pixel(m_logo_bmp, 0, 0, m_exterior_colour);
 
             MessageBox.Show("To draw with the mouse, click and drag the mouse over the 3DSTATE logo."+
                             "\n\nThis demo shows:\n\n1. Real-time modification of texture pixels"+
@@ -103,7 +108,7 @@ namespace Alpha_Transparency
 
         /// <summary>
         /// One step of the fade: makes up to max_pixels exterior pixels (those of the colour of the
-        /// texture's corner, around the logo) fully transparent. True once none was left to change.
+        /// texture's corner as loaded, around the logo) fully transparent. True once none was left to change.
         /// </summary>
         private Boolean remove_texture_exterior(UInt32 bmp, int max_pixels)
         {
@@ -120,9 +125,8 @@ namespace Alpha_Transparency
 
         private Boolean set_texture_exterior_alpha(UInt32 bmp, byte alpha, int max_pixels)
         {
-            byte[] corner = new byte[4];
+            byte[] corner = m_exterior_colour;
             byte[] rgba = new byte[4];
-            _3D.STATE_bitmap_get_pixel(bmp, 0, 0, corner);
             int width = _3D.STATE_bitmap_get_width(bmp);
             int height = _3D.STATE_bitmap_get_height(bmp);
             int changed = 0;

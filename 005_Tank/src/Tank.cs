@@ -605,7 +605,10 @@ namespace Tank
 				if (speed == 0)
 					speed = m_speed_before_pause;
 				else
+				{
+					m_speed_before_pause = speed;
 					speed = 0;
+				}
 				// This early return skips the Down key, the clamp and the speed text for this
 				// frame. Unpausing restores m_speed_before_pause.
 				return speed;
@@ -666,7 +669,7 @@ namespace Tank
 			{
 				_3DST.STATE_engine_set_fog(1,220,220,180,1,m_fog_visible_distance,-1,0);
 				string text = "Fog intensity: " + (int)m_fog_visible_distance;
-				_3DST.STATE_font_write_text(m_ariel18,text,0,90,255,0,0,100,0,int.MaxValue);
+				_3DST.STATE_font_write_text(m_ariel18,text,0,50,255,0,0,100,0,int.MaxValue);
 			}
 		}
 

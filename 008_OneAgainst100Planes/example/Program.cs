@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Reflection;
 using OneAgainst100Planes;
 using _3dstate;
 
@@ -33,9 +35,15 @@ namespace OneAgainst100PlanesExample
 
             uint font = _3D.STATE_font_create("Ariel", 14, 0);
             Text3D texts = new Text3D(new[] { "Level 1", "Fairy tale", "Good luck !" }, font);
+            // Text3D keeps its objects to itself; the first one is read to show where it stands.
+            uint first = ((List<uint>)typeof(Text3D).GetField("m_text3d_objects", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(texts))[0];
+            double[] before = new double[3], after = new double[3];
+            _3D.STATE_object_get_location1(first, before);
             texts.turn_text(10);
+            _3D.STATE_object_get_location1(first, after);
             texts.clear();
-            Console.WriteLine("3D texts turned around the camera and cleared");
+            Console.WriteLine(string.Format("First 3D text turned from ({0:0}, {1:0}, {2:0}) to ({3:0}, {4:0}, {5:0}), then cleared",
+                                            before[0], before[1], before[2], after[0], after[1], after[2]));
         }
     }
 }

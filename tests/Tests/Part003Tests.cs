@@ -53,6 +53,22 @@ public class Part003Tests : EngineTest
     }
 
     [Fact]
+    public void Without_its_world_the_part_says_so_and_keeps_the_plane_in_the_middle()
+    {
+        File.Delete(Dir + "/worlds/terrain2/terrain2.3dstate");
+        _3D.STATE_engine_close();
+        using (Airplane alone = new Airplane())
+        {
+            Show(alone);
+            Call(alone, "OnIdle", null, EventArgs.Empty);
+            double[] plane = Loc(Field<uint>(alone, "m_plane_object"));
+            Assert.Equal(new[] { 0.0, 0 }, new[] { plane[0], plane[1] });
+            alone.Close();
+        }
+        Assert.Equal(new[] { "Instructions", "Failed to load world", "Instructions" }, Dialogs);
+    }
+
+    [Fact]
     public void The_plane_flies_ahead_keys_set_its_speed_within_limits_and_it_is_kept_in_the_world()
     {
         double x = Loc(Plane)[0];

@@ -55,20 +55,23 @@ public class Part004Tests : EngineTest
     public void The_exterior_fades_out_step_by_step_holds_and_fades_back_in()
     {
         Start("logo");
+        // A stroke that ends beside the logo paints its corner white; the exterior stays black.
+        _3D.STATE_bitmap_set_pixel(Logo, 0, 0, 0, new byte[] { 255, 255, 255, 255 });
         Call(form, "do_logo_alpha_transparency_effect", Logo);
-        Assert.Equal(0, Pixel(0, 0)[3]);
+        Assert.Equal(0, Pixel(7, 0)[3]);
         Assert.Equal(0, Pixel(7, 7)[3]);
+        Assert.Equal(255, Pixel(0, 0)[3]);
         Assert.Equal(255, Pixel(4, 4)[3]);
         Assert.Equal(0, Field<int>(form, "m_delay_count"));
         // The next step finds nothing left to fade: the fade turns, after a hold.
         Call(form, "do_logo_alpha_transparency_effect", Logo);
         Assert.Equal(1000, Field<int>(form, "m_delay_count"));
         Call(form, "do_logo_alpha_transparency_effect", Logo);
-        Assert.Equal(0, Pixel(0, 0)[3]);
+        Assert.Equal(0, Pixel(7, 7)[3]);
 
         SetField(form, "m_delay_count", 0);
         Call(form, "do_logo_alpha_transparency_effect", Logo);
-        Assert.Equal(255, Pixel(0, 0)[3]);
+        Assert.Equal(255, Pixel(7, 7)[3]);
     }
 
     [Fact]

@@ -1,6 +1,7 @@
 extern alias part005;
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.Windows.Forms;
 using part005::Tank;
 using _3dstate;
@@ -63,7 +64,7 @@ public class Part005Tests : EngineTest
         Idle();
         Assert.Equal(0, Speed);
         Holding("p", Idle);
-        Assert.Equal(300, Speed);
+        Assert.Equal(150, Speed);
 
         _3D.STATE_object_set_location(TankObj, 190000, 0, 10);
         Idle();
@@ -87,6 +88,22 @@ public class Part005Tests : EngineTest
     {
         Holding("f", Idle);
         Assert.Equal(500000 * 0.95, Field<double>(form, "m_fog_visible_distance"), 3);
+        // Fog off and on again: its two messages share one row, so the last one alone shows.
+        SetField(form, "m_fog_visible_distance", 99000000.0);
+        Holding("v", Idle);
+        Holding("f", Idle);
+        // The whole window is on the screen for its picture to be taken.
+        form.Location = new Point(20, 20);
+        Idle();
+        PictureBox window = Field<PictureBox>(form, "pictureBox_rendering_window");
+        Bitmap shot = new Bitmap(window.Width, window.Height);
+        using (Graphics g = Graphics.FromImage(shot)) g.CopyFromScreen(window.PointToScreen(Point.Empty), Point.Empty, window.Size);
+        List<int> red_rows = new List<int>();
+        for (int y = 0; y < shot.Height; y++)
+            for (int x = 0; x < 200; x++)
+                if (shot.GetPixel(x, y).ToArgb() == Color.Red.ToArgb()) { red_rows.Add(y); break; }
+        Assert.NotEmpty(red_rows);
+        Assert.True(red_rows[0] >= shot.Height / 2 && red_rows[red_rows.Count - 1] < shot.Height * 0.6);
 
         Field<RadioButton>(form, "radioButton_no_chase").Checked = true;
         double[] cam = new double[3], after = new double[3];

@@ -42,6 +42,10 @@ public class Part008Tests : EngineTest
         _3D.STATE_object_get_scale(level.enemy_missile_obj, scale);
         Assert.Equal(300 * 1.5 / 4, scale[0], 9);
         Assert.NotEqual(level.enemy_plane.object_handle, level.enemy_missile_obj);
+        // A second level with the same big enemy reuses its object at the same size.
+        NewLevel(ModelIndex.F16, ModelIndex.Fairy, AI.Insect, EnemyPlanes.One, Mission.Kill_1_Plane, Mission.Kill_0_Tanks, 0).load_level_models();
+        _3D.STATE_object_get_scale(level.enemy_plane.object_handle, scale);
+        Assert.Equal(300 * 1.5, scale[0], 9);
 
         double[] hit = new double[3];
         Assert.Equal(0, _3D.STATE_engine_is_movement_possible(new double[] { 0, 0, -1000 }, new double[] { 0, 0, 1000 }, out uint poly, hit, out uint obj));

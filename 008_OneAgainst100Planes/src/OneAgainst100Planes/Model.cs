@@ -87,13 +87,12 @@ namespace OneAgainst100Planes
         }
 
         /// <summary>
-        /// Scales the loaded object by a percentage: 100 keeps it, 150 makes it one and a half times
-        /// bigger.
+        /// Scales the loaded object to a percentage of the model's own size: 100 keeps it, 150 makes
+        /// it one and a half times bigger, however often it is called.
         /// </summary>
         public void increase_size(int percent)
         {
-            double[] scale = new double[3];
-            _3dstate._3D.STATE_object_get_scale(object_handle, scale);
+            double[] scale = { size, size, size };
             Math3D.Vector.mul_vec(scale, percent / 100.0);
             _3dstate._3D.STATE_object_set_scale(object_handle, scale);
         }
