@@ -16,6 +16,11 @@ namespace Shadow_Volume
         // This flag causes the idle loop to stop rendering as we close down.
         private bool m_exiting = false;
 
+        // How far the camera moves and how many degrees it turns on each idle
+        // pass while a key is held.
+        private double m_step = 3.0;
+        private double m_angles = 0.25;
+
         // Required generated component container.
         private System.ComponentModel.IContainer components = null;
 
@@ -98,6 +103,9 @@ namespace Shadow_Volume
             // The the larger of the two values.
             double largest_bb_dimension = Math.Max(width, depth);
 
+            // Make the camera's step depend on the size of the world.
+            m_step = largest_bb_dimension / 40000;
+
             // Get the default camera
             uint camera_id = _3D.STATE_camera_get_default_camera();
 
@@ -122,6 +130,9 @@ namespace Shadow_Volume
             // Keep rendering until we exit.
             if (_3D.STATE_engine_is_engine_empty() != 1)
             {
+                // Move the camera before drawing it.
+                move_camera_according_to_keyboard_input();
+
                 // Pump another frame.
                 System.IntPtr window_handle =
                     this.pictureBox_rendering_window.Handle;
@@ -129,6 +140,43 @@ namespace Shadow_Volume
                 // window if it does not exist yet.
                 _3D.STATE_engine_render(window_handle, 0);
             }
+        }
+
+        // Move and turn the camera while the keys of the instructions are
+        // held down.
+        private void move_camera_according_to_keyboard_input()
+        {
+            uint camera = _3D.STATE_camera_get_default_camera();
+            double[] location = new double[3];
+            double[] direction = new double[3];
+            _3D.STATE_camera_get_location1(camera, location);
+            _3D.STATE_camera_get_direction1(camera, direction);
+            Math3D.Vector.mul_vec(direction, direction, m_step);
+
+            // The Up and Down arrows (38, 40) move along the direction, H and N
+            // (72, 78) straight up and down.
+            if (_3D.STATE_utilities_get_keyboard_key_state(38) < 0)
+                Math3D.Vector.add_vec(location, direction);
+            if (_3D.STATE_utilities_get_keyboard_key_state(40) < 0)
+                Math3D.Vector.sub_vec(location, direction);
+            if (_3D.STATE_utilities_get_keyboard_key_state(72) < 0)
+                location[2] += m_step;
+            if (_3D.STATE_utilities_get_keyboard_key_state(78) < 0)
+                location[2] -= m_step;
+            _3D.STATE_camera_set_location1(camera, location);
+
+            // The Left and Right arrows (37, 39) turn, A and Z (65, 90) turn the
+            // camera up and down, and Q (81) levels it.
+            if (_3D.STATE_utilities_get_keyboard_key_state(37) < 0)
+                _3D.STATE_camera_rotate_z(camera, m_angles, (int)_3D.ROTATION_INTERPOLATION_MODE.MPR_INCONSISTENT);
+            if (_3D.STATE_utilities_get_keyboard_key_state(39) < 0)
+                _3D.STATE_camera_rotate_z(camera, -m_angles, (int)_3D.ROTATION_INTERPOLATION_MODE.MPR_INCONSISTENT);
+            if (_3D.STATE_utilities_get_keyboard_key_state(65) < 0)
+                _3D.STATE_camera_rotate_y(camera, m_angles, (int)_3D.ROTATION_INTERPOLATION_MODE.MPR_FACE);
+            if (_3D.STATE_utilities_get_keyboard_key_state(90) < 0)
+                _3D.STATE_camera_rotate_y(camera, -m_angles, (int)_3D.ROTATION_INTERPOLATION_MODE.MPR_FACE);
+            if (_3D.STATE_utilities_get_keyboard_key_state(81) < 0)
+                _3D.STATE_camera_set_tilt(camera, 0.0);
         }
 
         // Handler for window repaint events.
