@@ -629,6 +629,7 @@ namespace Airplane
  
             // duplicate the explosion
             uint new_expl = _3dstate._3D.STATE_object_duplicate(m_explosion_object, 0);
+            _3dstate._3D.STATE_object_enable(new_expl);
 
             // move it to where bomb is (postion in 3 vectors)
             double[] bomb_loc = new double[3];

@@ -1036,6 +1036,7 @@ namespace Tank
 		private void explode_bomb (uint bomb)
 		{
 			uint expl = _3DST.STATE_object_duplicate(m_explosion_object,0);
+			_3DST.STATE_object_enable(expl);
 			double[] tmp = new double[3];
 			// The bomb's location is read before the bomb is deleted, and the same array is later
 			// used for the volume.
