@@ -830,7 +830,7 @@ namespace Tank
 		private System.ComponentModel.IContainer components = null;
 
 		private double m_angle = 1.0;
-		private double m_speed_before_pause = 300;
+		private double m_speed_before_pause = 150;
 		private bool m_exiting = false;
 
 		private double[,] m_world_bounding_box = new double[2,3];

@@ -51,6 +51,10 @@ public class Part005Tests : EngineTest
 
         Holding("Up", Idle);
         Assert.Equal(55, Speed);
+        // Stopped with the arrows before any pause, P goes to full speed and no faster.
+        SetField(form, "m_tank_speed", 0.0);
+        Holding("p", Idle);
+        Assert.Equal(150, Speed);
         SetField(form, "m_tank_speed", 148.0);
         Holding("Up", Idle);
         Assert.Equal(150, Speed);
