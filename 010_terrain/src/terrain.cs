@@ -151,13 +151,14 @@ namespace terrain
 
         private void terminate_thread()
         {
-            // Clearing the flag makes the pixel loop return at its next cell. The sleep gives it
-            // time to get there before Abort.
+            // Clearing the flag makes the pixel loop return at its next cell, and the worker then
+            // ends by itself. Messages are handled while it is awaited, because it may be waiting
+            // on Invoke for this thread.
             m_thread_active = false; // make sure thread exits
-            Thread.Sleep(100);
             if (m_thread == null)
                 return;
-            m_thread.Abort();
+            while (m_thread != null && !m_thread.Join(10))
+                Application.DoEvents();
             m_thread = null;
         }
 
@@ -178,6 +179,9 @@ namespace terrain
                 m_terrain_grp = 0;
             }
             m_terrain_grp = create_terrain_from_bitmap(m_terrain_bitmap, m_min_height, m_max_height);
+            // Stop or closing ends the build here, with the part built so far.
+            if (m_thread_active == false)
+                return;
             if (checkBox_optimize.Checked)
             {
                 int before = _3dstate._3D.STATE_group_get_number_of_polygons(m_terrain_grp);

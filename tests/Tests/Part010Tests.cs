@@ -26,13 +26,15 @@ public class Part010Tests : EngineTest
     void Keys() => Call(form, "move_camera_according_to_keyboard_input");
 
     /// <summary>
-    /// "Create Terrain" with a chosen flat black image, waiting for the build.
+    /// "Create Terrain" with a chosen flat black image, waiting for the build and the idle pass
+    /// that gives the button its label back.
     /// </summary>
     void Create(int size)
     {
         FileAnswers.Enqueue(Bmp("hills.bmp", size, size, 0, 0, 0));
         Field<Button>(form, "button_create_terrain").PerformClick();
         while (Field<bool>(form, "m_thread_active")) Application.DoEvents();
+        Call(form, "OnIdle", null, EventArgs.Empty);
     }
 
     [Fact]
@@ -81,10 +83,14 @@ public class Part010Tests : EngineTest
         FileAnswers.Enqueue(Bmp("more.bmp", 8, 8, 9, 9, 9));
         Button create = Field<Button>(form, "button_create_terrain");
         create.PerformClick();
+        Thread worker = Field<Thread>(form, "m_thread");
         Thread.Sleep(300);
         Application.DoEvents();
         create.PerformClick();
         Assert.False(Field<bool>(form, "m_thread_active"));
+        // The worker ended by itself, not aborted, and went no further than the stopped loop.
+        Assert.Equal(ThreadState.Stopped, worker.ThreadState);
+        Assert.True(Field<ProgressBar>(form, "progressBar1").Value < 10000);
         Assert.True(_3D.STATE_group_get_number_of_polygons(Field<uint>(form, "m_terrain_grp")) < 2 * 255 * 255);
     }
 
