@@ -36,8 +36,8 @@ namespace Viewer
 
         private void Form1_Load(object sender, EventArgs e)
         {
-            // A relative path, resolved against the working directory. Directory.GetFiles throws
-            // if it does not exist.
+            // A relative path, resolved against the working directory. If it does not exist, the
+            // list stays empty.
             fill_list_box_with_files(
                 "..\\..\\..\\..\\models",
                 m_3dfile_types, 
@@ -139,6 +139,9 @@ namespace Viewer
             SearchOption search_option)
         {
             List<string> files = new List<string>();
+            // Directory.GetFiles throws for a folder that does not exist; it has no files to list.
+            if (!Directory.Exists(folder))
+                return files;
             foreach (string file_type in filters)
             {
                 // One search per pattern, so results are grouped by type. Three-letter patterns
@@ -228,7 +231,8 @@ namespace Viewer
         private void first_time_init()
         {
             _3dstate._3D.STATE_engine_show_frames_per_second_rate(-1);
-            create_light();
+            // A light toggle before this load may have made the light already.
+            if (m_light == 0) create_light();
             init_timer();
             no_object_was_loaded = false;
         }

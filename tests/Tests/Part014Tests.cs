@@ -41,6 +41,8 @@ public class Part014Tests : EngineTest
         Assert.Equal(2, (int)Call(form, "fill_list_box_with_files", Dir, types, true));
         Assert.Equal(1, (int)Call(form, "fill_list_box_with_files", Dir, types, false));
         Assert.Equal(Dir, Field<TextBox>(form, "textBox_folder").Text);
+        // Started where the models folder is not, the list is empty.
+        Assert.Equal(0, (int)Call(form, "fill_list_box_with_files", Dir + "/missing", types, true));
     }
 
     [Fact]
