@@ -20,6 +20,7 @@ namespace _3D_animation1
         uint m_camera = 0;
         uint m_light = 0;
         uint m_3d_animation = 0;
+        uint m_frame_number_font = 0;
 
         /// <summary>
         /// Per-tick amounts applied on every idle pass, so actual speed depends on how often Idle
@@ -60,6 +61,8 @@ namespace _3D_animation1
             // overwritten.
             if (m_md2_object != 0) // purge it!
                 _3D.STATE_object_delete(m_md2_object);
+            // Its sequences go with it, also when the new file fails to load.
+            listBox_sequences.Items.Clear();
 
             m_md2_object = _3D.STATE_object_create_from_file(file_name);
             // Load failed, so there are no sequences or label to set up.
@@ -205,9 +208,11 @@ namespace _3D_animation1
                 n = (int)_3D.STATE_3D_sequence_get_current_frame(seq);
             }
 
-            // We will write to the screen a white text.
-            uint font = _3D.STATE_font_create("Ariel", 14, 1);
-            _3D.STATE_font_write_text(font, str + ": " + seq_name + " " + n, x, y, 255, 255, 255, 120, 0, int.MaxValue);
+            // We will write to the screen a white text. The engine frees no font, so one is made
+            // for all frames.
+            if (m_frame_number_font == 0)
+                m_frame_number_font = _3D.STATE_font_create("Ariel", 14, 1);
+            _3D.STATE_font_write_text(m_frame_number_font, str + ": " + seq_name + " " + n, x, y, 255, 255, 255, 120, 0, int.MaxValue);
         }
 
 

@@ -34,6 +34,11 @@ public class Part001Tests : EngineTest
         // The blank placeholder has no sequence: the frame line shows "error" and -1.
         Assert.Equal(0u, _3D.STATE_object_get_3D_sequence(Model));
         Idle();
+        // The frame line is written with one font for all frames.
+        uint font = _3D.STATE_font_create("Ariel", 14, 1);
+        Idle();
+        Idle();
+        Assert.Equal(font + 1, _3D.STATE_font_create("Ariel", 14, 1));
     }
 
     [Fact]
@@ -53,7 +58,7 @@ public class Part001Tests : EngineTest
     }
 
     [Fact]
-    public void Loading_an_md2_lists_its_sequences_and_a_failed_load_keeps_the_list()
+    public void Loading_an_md2_lists_its_sequences_and_a_failed_load_empties_the_list()
     {
         Call(form, "load_md2_object", Walker());
         Assert.Equal(new[] { "stand (3 frames)", "run (2 frames)" }, List.Items.Cast<object>().Select(i => i.ToString()));
@@ -61,7 +66,7 @@ public class Part001Tests : EngineTest
         System.IO.File.WriteAllText(Dir + "/broken.md2", "not an md2");
         Call(form, "load_md2_object", Dir + "/broken.md2");
         Assert.Equal(0u, Model);
-        Assert.Equal(2, List.Items.Count);
+        Assert.Empty(List.Items);
     }
 
     [Fact]

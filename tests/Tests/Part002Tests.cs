@@ -44,6 +44,12 @@ public class Part002Tests : EngineTest
         Assert.Equal(new[] { "STAND (10 frames)", "ATTACK (6 frames)", "GESTURE (8 frames)" }, Items("listBox_body"));
         _3D.STATE_camera_get_location(_3D.STATE_camera_get_default_camera(), out double x, out double y, out double z);
         Assert.Equal(new[] { 50.0, 0, 0 }, new[] { x, y, z });
+        // The two frame lines of each pass are written with one font for all passes.
+        Idle();
+        uint font = _3D.STATE_font_create("Ariel", 14, 1);
+        Idle();
+        Idle();
+        Assert.Equal(font + 1, _3D.STATE_font_create("Ariel", 14, 1));
     }
 
     [Fact]

@@ -31,6 +31,7 @@ namespace animation2
         private uint m_head_obj;
         private uint m_camera;
         private uint m_3d_animation;
+        private uint m_frame_number_font;
 
         public _3D_Animation2()
         {
@@ -101,8 +102,10 @@ namespace animation2
                 frame_number = (int)StateEngine3D.STATE_3D_sequence_get_current_frame(seq);
             }
 
-            uint font = StateEngine3D.STATE_font_create("Ariel", 14, (int)FontStyle.Bold);
-            StateEngine3D.STATE_font_write_text(font, str + ": " + sequence_name + " " + frame_number, x, y,
+            // The engine frees no font, so one is made for all frames and both lines.
+            if (m_frame_number_font == 0)
+                m_frame_number_font = StateEngine3D.STATE_font_create("Ariel", 14, (int)FontStyle.Bold);
+            StateEngine3D.STATE_font_write_text(m_frame_number_font, str + ": " + sequence_name + " " + frame_number, x, y,
                     255, 255, 255, 120, (uint)Color_flags.ALPHA_FOR_COLOR, Int32.MaxValue);
         }
 
