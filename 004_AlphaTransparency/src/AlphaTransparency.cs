@@ -14,6 +14,7 @@ namespace Alpha_Transparency
         
         private UInt32 m_room;
         private UInt32 m_logo_bmp;
+        private UInt32 m_logo_poly;
         private UInt32 m_camera;
         private Timer  m_timer;
 
@@ -62,6 +63,7 @@ namespace Alpha_Transparency
             // at zero.
             if (poly==0)
                 return;
+            m_logo_poly = poly;
             _3D.STATE_polygon_set_translucent(poly, 86);
             _3D.STATE_polygon_use_mipmap(poly, 0); // if you turn of anti aliasing, you will get "chunky" blocks, caused by alpha blending artifacts at the edge
             m_logo_bmp = _3D.STATE_bitmap_get_handle("3dstate_logo", -1);
@@ -92,9 +94,10 @@ namespace Alpha_Transparency
             UInt32     camera,   poly_handle;
 
             // A nonzero return or a zero polygon handle means the cursor is not over any polygon,
-            // so nothing is drawn.
+            // so nothing is drawn. Over another polygon, such as the room's, the bitmap coordinates
+            // are not the logo's, so nothing is drawn either.
             Int32 ret = _3D.STATE_engine_2D_point_to_3D(point_2d.X, point_2d.Y, point_3d, out camera, out poly_handle);
-            if (ret != 0 || poly_handle==0)
+            if (ret != 0 || poly_handle==0 || poly_handle != m_logo_poly)
                 return;
 
             Int32   pixel_x, pixel_y;

@@ -364,9 +364,14 @@ namespace TrainYard2
             polygon_hit = set_crosshair_location(hitting_point, out object_aimed);
 
             // Shooting is only checked when the aiming ray hit a polygon, so firing into empty
-            // space does nothing.
+            // space does nothing but put out the muzzle flash.
             if (polygon_hit != 0)
                 check_shooting(hitting_point, polygon_hit, object_aimed);
+            else
+            {
+                _3dstate._3D.STATE_polygon_disable(m_fire_effect_polygon_front);
+                _3dstate._3D.STATE_polygon_disable(m_fire_effect_polygon_back);
+            }
 
             move_object_according_to_keyboard_input();
             IntPtr hWnd = pictureBox_rendering_window.Handle;

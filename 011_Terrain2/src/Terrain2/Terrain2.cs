@@ -237,6 +237,8 @@ namespace Terrain2
             }
             // Collision checking is offered and idle rendering starts only once a terrain exists.
             checkBox_collision.Visible = true;
+            // The handler of an earlier terrain is taken off first, so one renders each frame.
+            Application.Idle -= m_idleEventHandler;
             m_idleEventHandler = new EventHandler(OnIdle);
             Application.Idle += m_idleEventHandler;
             
