@@ -197,20 +197,20 @@ namespace Hello_3D_World2
                     _3D.STATE_camera_set_location1(camera, cur_pos);
             if (_3D.STATE_utilities_get_keyboard_key_state(37) < 0)
             {
-                _3D.STATE_camera_rotate_z(camera, ANGLES, (int)_3D.ROTATION_INTERPOLATION_MODE.MPR_INCONSISTENT);
+                _3D.STATE_camera_rotate_z(camera, ANGLES, _3D.spaceFlags.WORLD_SPACE);
             }
             if (_3D.STATE_utilities_get_keyboard_key_state(39) < 0)
             {
-                _3D.STATE_camera_rotate_z(camera, -ANGLES, (int)_3D.ROTATION_INTERPOLATION_MODE.MPR_INCONSISTENT);
+                _3D.STATE_camera_rotate_z(camera, -ANGLES, _3D.spaceFlags.WORLD_SPACE);
             }
             if (_3D.STATE_utilities_get_keyboard_key_state(65) < 0)
             {
-                _3D.STATE_camera_rotate_y(camera, ANGLES, (int)_3D.ROTATION_INTERPOLATION_MODE.MPR_FACE);
+                _3D.STATE_camera_rotate_y(camera, ANGLES, _3D.spaceFlags.CAMERA_SPACE);
             }
             if (_3D.STATE_utilities_get_keyboard_key_state(90) < 0)
             {
 
-                _3D.STATE_camera_rotate_y(camera, -ANGLES, (int)_3D.ROTATION_INTERPOLATION_MODE.MPR_FACE);
+                _3D.STATE_camera_rotate_y(camera, -ANGLES, _3D.spaceFlags.CAMERA_SPACE);
             }
             // Q zeroes the tilt, so the camera flies level again.
             if (_3D.STATE_utilities_get_keyboard_key_state(81) < 0)

@@ -168,13 +168,13 @@ namespace Shadow_Volume
             // The Left and Right arrows (37, 39) turn, A and Z (65, 90) turn the
             // camera up and down, and Q (81) levels it.
             if (_3D.STATE_utilities_get_keyboard_key_state(37) < 0)
-                _3D.STATE_camera_rotate_z(camera, m_angles, (int)_3D.ROTATION_INTERPOLATION_MODE.MPR_INCONSISTENT);
+                _3D.STATE_camera_rotate_z(camera, m_angles, _3D.spaceFlags.WORLD_SPACE);
             if (_3D.STATE_utilities_get_keyboard_key_state(39) < 0)
-                _3D.STATE_camera_rotate_z(camera, -m_angles, (int)_3D.ROTATION_INTERPOLATION_MODE.MPR_INCONSISTENT);
+                _3D.STATE_camera_rotate_z(camera, -m_angles, _3D.spaceFlags.WORLD_SPACE);
             if (_3D.STATE_utilities_get_keyboard_key_state(65) < 0)
-                _3D.STATE_camera_rotate_y(camera, m_angles, (int)_3D.ROTATION_INTERPOLATION_MODE.MPR_FACE);
+                _3D.STATE_camera_rotate_y(camera, m_angles, _3D.spaceFlags.CAMERA_SPACE);
             if (_3D.STATE_utilities_get_keyboard_key_state(90) < 0)
-                _3D.STATE_camera_rotate_y(camera, -m_angles, (int)_3D.ROTATION_INTERPOLATION_MODE.MPR_FACE);
+                _3D.STATE_camera_rotate_y(camera, -m_angles, _3D.spaceFlags.CAMERA_SPACE);
             if (_3D.STATE_utilities_get_keyboard_key_state(81) < 0)
                 _3D.STATE_camera_set_tilt(camera, 0.0);
         }

@@ -60,7 +60,7 @@ namespace animation2
             // Only the legs are rotated, by ANGLES (1 degree) per idle pass; the torso, head and
             // weapon are connected to the legs in load_model.
             if (checkBox_auto_turn.Checked)
-                StateEngine3D.STATE_object_rotate_z(m_legs_obj, ANGLES, TransformationSpace.TS_GLOBAL);
+                StateEngine3D.STATE_object_rotate_z(m_legs_obj, ANGLES, StateEngine3D.spaceFlags.WORLD_SPACE);
         }
 
         private void zoom_camera()
@@ -78,12 +78,12 @@ namespace animation2
             if (m_zoom_mode == ZoomMode.closer)
             {
                 if (x <= 20) return;
-                StateEngine3D.STATE_camera_move(m_camera, Direction.Forward, -STEP, 0, 0);
+                StateEngine3D.STATE_camera_move(m_camera, StateEngine3D.spaceFlags.WORLD_SPACE, -STEP, 0, 0);
             }
             else //moving away
             {
                 if (x >= 200) return;
-                StateEngine3D.STATE_camera_move(m_camera, Direction.Forward, STEP, 0, 0);
+                StateEngine3D.STATE_camera_move(m_camera, StateEngine3D.spaceFlags.WORLD_SPACE, STEP, 0, 0);
             }
         }
 

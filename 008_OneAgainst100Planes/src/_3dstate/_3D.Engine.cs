@@ -9,8 +9,6 @@ namespace _3dstate
   /// </summary>
   public partial class _3D
   {
-    public enum ROTATION_INTERPOLATION_MODE { MPR_INCONSISTENT = 0, MPR_FACE = 2 }
-
     [DllImport("user32.dll")]
     public static extern short GetAsyncKeyState(Keys key);
 
