@@ -666,10 +666,8 @@ namespace Airplane
             // remove exploded bombs. We must not iterate and remove in the same iteration
             // so first collect the ones to remove and will remove them at the end of iterations
             List<uint> to_remove = new List<uint>();
-            foreach (uint b in m_bombs)
+            foreach (uint bomb in m_bombs)
             {
-                uint bomb = b; // need a simple var for further functions (call by references issue)
-
                 // check if this bomb is close to the ground
                 double bomb_height = _3dstate._3D.STATE_object_get_center_height_above_ground(bomb, 1);
                 // A height of exactly 0 also counts as an impact.
@@ -684,10 +682,9 @@ namespace Airplane
             }
 
             // remove bombs
-            foreach (uint r in to_remove)
+            foreach (uint bomb in to_remove)
             {
-                uint rr = r; // need a simple var for further functions (call by references issue)
-                m_bombs.Remove(rr);
+                m_bombs.Remove(bomb);
             }    
         }
 

@@ -884,12 +884,12 @@ namespace Tank
 			// Distance from eye scales with the larger world side. A 400000-wide world gives 10.
 			_3DST.STATE_camera_set_distance_from_eye(m_camera,max_xy/40000);
 
-			uint bm = _3DST.STATE_bitmap_load(@"..\..\..\..\worlds\terrain1\Bitmaps\second_bitmap.bmp",-1);
+			uint bitmap = _3DST.STATE_bitmap_load(@"..\..\..\..\worlds\terrain1\Bitmaps\second_bitmap.bmp",-1);
 			// The bitmap is optional; a zero handle means it failed to load, and wrapping is then
 			// skipped.
-			if (bm != 0)
+			if (bitmap != 0)
 			{
-				_3DST.STATE_group_wrap_a_bitmap(0,bm,250,250,1);
+				_3DST.STATE_group_wrap_a_bitmap(0,bitmap,250,250,1);
 			}
 
 			add_some_light();
@@ -954,8 +954,8 @@ namespace Tank
 			// Turns the model 180 degrees and then makes that pose its own axis system. Later
 			// direction reads and rotations start from the turned pose.
 			_3DST.STATE_object_redefine_axis_system(m_tank_object);
-			double xx,yy;
-			_3DST.STATE_object_get_dimensions(m_tank_object,out xx,out yy,out m_tank_height);
+			double length,width;
+			_3DST.STATE_object_get_dimensions(m_tank_object,out length,out width,out m_tank_height);
 			return true;
 		}
 
@@ -981,8 +981,8 @@ namespace Tank
 				return;
 			// Mono raises Idle inside a modal dialog's loop too; nothing here runs while one is open.
 			foreach (Form form in Application.OpenForms) if (form.Modal) return;
-			IntPtr ptr = pictureBox_rendering_window.Handle;
-			_3DST.STATE_engine_render(ptr,0);
+			IntPtr window_handle = pictureBox_rendering_window.Handle;
+			_3DST.STATE_engine_render(window_handle,0);
 			check_whether_a_bomb_is_fired();
 			check_whether_a_bomb_has_to_explode();
 			change_settings_according_to_keyboard_input();
@@ -998,8 +998,8 @@ namespace Tank
 			// 0x8000 is the key-down bit. Without it the function returns at once.
 			if ((_3DST.STATE_utilities_get_keyboard_key_state(0x11/*VK_CONTROL*/) & 0x8000) == 0)
 				return;
-			DateTime tt = DateTime.Now;
-			if ((tt-m_last_time_a_bomb_was_fired).TotalMilliseconds < 300)
+			DateTime now = DateTime.Now;
+			if ((now-m_last_time_a_bomb_was_fired).TotalMilliseconds < 300)
 				return;
 			m_last_time_a_bomb_was_fired = DateTime.Now;
 			// Bombs are copies of the disabled template from load_bomb. Each copy is enabled and
@@ -1009,15 +1009,15 @@ namespace Tank
 			// The speed units are set before the speeds below, so 5000 is read as meters per
 			// second.
 			_3DST.STATE_object_set_speed_units(2/*meters per second*/);
-			double[] tmp = new double[3];
-			_3DST.STATE_object_get_location1(m_tank_object,tmp);
-			_3DST.STATE_object_set_location1(bomb,tmp);
+			double[] location = new double[3];
+			_3DST.STATE_object_get_location1(m_tank_object,location);
+			_3DST.STATE_object_set_location1(bomb,location);
 			_3DST.STATE_object_set_chase_type(bomb,9/*physics*/);
-			double[] dir1 = new double[3];
-			_3DST.STATE_object_get_direction1(m_tank_object,dir1);
+			double[] direction = new double[3];
+			_3DST.STATE_object_get_direction1(m_tank_object,direction);
 			// Speed direction comes from the tank heading, and set_absolute_speed then gives it
 			// magnitude m_bomb_initial_speed.
-			_3DST.STATE_object_set_speed(bomb,dir1);
+			_3DST.STATE_object_set_speed(bomb,direction);
 			_3DST.STATE_object_set_absolute_speed(bomb,m_bomb_initial_speed);
 			// A constant downward force pulls the bomb back to the ground. Zero elasticity keeps
 			// it from bouncing.
@@ -1035,22 +1035,22 @@ namespace Tank
 		/// </summary>
 		private void explode_bomb (uint bomb)
 		{
-			uint expl = _3DST.STATE_object_duplicate(m_explosion_object,0);
-			_3DST.STATE_object_enable(expl);
-			double[] tmp = new double[3];
+			uint explosion = _3DST.STATE_object_duplicate(m_explosion_object,0);
+			_3DST.STATE_object_enable(explosion);
+			double[] location = new double[3];
 			// The bomb's location is read before the bomb is deleted, and the same array is later
 			// used for the volume.
-			_3DST.STATE_object_get_location1(bomb,tmp);
-			_3DST.STATE_object_set_location1(expl,tmp);
-			double xx,yy,zz;
-			_3DST.STATE_object_get_dimensions(expl,out xx,out yy,out zz);
+			_3DST.STATE_object_get_location1(bomb,location);
+			_3DST.STATE_object_set_location1(explosion,location);
+			double length,width,height;
+			_3DST.STATE_object_get_dimensions(explosion,out length,out width,out height);
 			// Raises the explosion by half its height so its base sits at the bomb's position.
-			_3DST.STATE_object_move(expl,0,0,0,zz/2);
+			_3DST.STATE_object_move(explosion,0,0,0,height/2);
 			_3DST.STATE_object_delete(bomb);
-			_3DST.STATE_object_set_event(expl,5000,1);
+			_3DST.STATE_object_set_event(explosion,5000,1);
 
-			int vol = get_explosion_sound_volume(tmp);
-			_3DST.STATE_sound_set_volume(m_explosion_sound,vol);
+			int volume = get_explosion_sound_volume(location);
+			_3DST.STATE_sound_set_volume(m_explosion_sound,volume);
 			_3DST.STATE_sound_play(m_explosion_sound,0);
 		}
 
@@ -1088,19 +1088,17 @@ namespace Tank
 
 			foreach (uint bomb in m_bombs)
 			{
-				uint lbomb = bomb;
-				double vv = _3DST.STATE_object_get_center_height_above_ground(lbomb,1);
-				if (vv > 0)
+				double height = _3DST.STATE_object_get_center_height_above_ground(bomb,1);
+				if (height > 0)
 					continue;
-				explode_bomb(lbomb);
-				bombs_to_remove.Add(lbomb);
+				explode_bomb(bomb);
+				bombs_to_remove.Add(bomb);
 			}
 			// Removal happens in a second pass because changing m_bombs inside its own foreach
 			// would throw InvalidOperationException.
 			foreach (uint bomb in bombs_to_remove)
 			{
-				uint lbomb = bomb;
-				m_bombs.Remove(lbomb);
+				m_bombs.Remove(bomb);
 			}
 		}
 
