@@ -91,12 +91,12 @@ namespace Alpha_Transparency
         {
             System.Drawing.Point  point_2d = pictureBox_rendering_window.PointToClient(Cursor.Position);
             Double[]   point_3d = new double[3];
-            UInt32     camera,   poly_handle;
+            UInt32     selected_object,   poly_handle;
 
             // A nonzero return or a zero polygon handle means the cursor is not over any polygon,
             // so nothing is drawn. Over another polygon, such as the room's, the bitmap coordinates
             // are not the logo's, so nothing is drawn either.
-            Int32 ret = _3D.STATE_engine_2D_point_to_3D(point_2d.X, point_2d.Y, point_3d, out camera, out poly_handle);
+            Int32 ret = _3D.STATE_engine_2D_point_to_3D(point_2d.X, point_2d.Y, point_3d, out selected_object, out poly_handle);
             if (ret != 0 || poly_handle==0 || poly_handle != m_logo_poly)
                 return;
 
@@ -146,7 +146,7 @@ namespace Alpha_Transparency
             return changed == 0;
         }
 
-        private void do_logo_alpha_transparency_effect(UInt32 m_logo_bmp)
+        private void do_logo_alpha_transparency_effect(UInt32 logo_bmp)
         {
             // While the counter is positive each tick only counts down, so the logo holds its
             // current state for 1000 ticks between phases.
@@ -160,7 +160,7 @@ namespace Alpha_Transparency
             {
                 // A true return ends the fade-out phase; the mode then flips and the 1000-tick
                 // pause starts before fading back in.
-                Boolean  ret = remove_texture_exterior(m_logo_bmp, 200);
+                Boolean  ret = remove_texture_exterior(logo_bmp, 200);
                 if (ret==true)
                 {
                     m_mode = Modes.Increase_Alpha;
@@ -169,7 +169,7 @@ namespace Alpha_Transparency
             }
             else
             {
-                Boolean ret = add_texture_exterior(m_logo_bmp, 200);
+                Boolean ret = add_texture_exterior(logo_bmp, 200);
                 if (ret==true)
                 {
                     m_mode = Modes.Decrease_Alpha;

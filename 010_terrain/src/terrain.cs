@@ -200,10 +200,10 @@ namespace terrain
             _3dstate._3D.STATE_group_wrap_a_bitmap(0, m_terrain_bitmap, 1 /*one repeat*/, 1 /*one repeat*/, 0);
             if (checkBox_ground_texture.Checked)
             {
-                uint m_ground_texture = _3dstate._3D.STATE_bitmap_load("..\\..\\..\\..\\worlds\\terrain1\\Bitmaps\\second_bitmap.bmp", -1);
-                if (m_ground_texture > 0)
+                uint ground_texture = _3dstate._3D.STATE_bitmap_load("..\\..\\..\\..\\worlds\\terrain1\\Bitmaps\\second_bitmap.bmp", -1);
+                if (ground_texture > 0)
                 {
-                    _3dstate._3D.STATE_group_wrap_a_bitmap(0, m_ground_texture, 10 /*ten repeats*/, 10 /*ten repeats*/, 1);
+                    _3dstate._3D.STATE_group_wrap_a_bitmap(0, ground_texture, 10 /*ten repeats*/, 10 /*ten repeats*/, 1);
                 }
             }
             // Progress is set to full only here. The build loop reports y / height, which stays
@@ -258,14 +258,14 @@ namespace terrain
         {
             // add light
             double[] location = { 0, 0, 1000000 };
-            uint m_light = _3dstate._3D.STATE_light_create("light1", location);
-            _3dstate._3D.STATE_light_set_type_of_light(m_light, 24);
-            _3dstate._3D.STATE_light_set_ambient(m_light, 0.8);
-            _3dstate._3D.STATE_light_set_specular(m_light, 0.0);
-            _3dstate._3D.STATE_light_set_diffuse(m_light, 3.0);
-            _3dstate._3D.STATE_light_activate(m_light, 0);
+            uint light = _3dstate._3D.STATE_light_create("light1", location);
+            _3dstate._3D.STATE_light_set_type_of_light(light, 24);
+            _3dstate._3D.STATE_light_set_ambient(light, 0.8);
+            _3dstate._3D.STATE_light_set_specular(light, 0.0);
+            _3dstate._3D.STATE_light_set_diffuse(light, 3.0);
+            _3dstate._3D.STATE_light_activate(light, 0);
             location[0] = 0; location[1] = 0; location[2] = 10000000;
-            _3dstate._3D.STATE_light_set_location(m_light, location);
+            _3dstate._3D.STATE_light_set_location(light, location);
         }
 
         public delegate void UpdateProgressBarDelegate(double worked_finished);
@@ -344,7 +344,7 @@ namespace terrain
         /// Heights are indexed as 0 = corner, 1 = next column, 2 = next row, 3 = diagonal corner,
         /// matching the reads in create_terrain_from_bitmap.
         /// </summary>
-        private void create_2_triangles(double x, double y, double[] pixel_height, uint m_terrain_grp)
+        private void create_2_triangles(double x, double y, double[] pixel_height, uint terrain_group)
         {
             uint triangle1 = _3dstate._3D.STATE_polygon_create();
             double[] pt = new double[6];
@@ -369,7 +369,7 @@ namespace terrain
                 MessageBox.Show("bad_poly");
             }
             // The polygon joins the terrain group only after it has been added to the engine.
-            _3dstate._3D.STATE_polygon_set_group(triangle1, m_terrain_grp);
+            _3dstate._3D.STATE_polygon_set_group(triangle1, terrain_group);
 
             uint triangle2 = _3dstate._3D.STATE_polygon_create();
             pt[0] = x;
@@ -390,7 +390,7 @@ namespace terrain
             {
                 MessageBox.Show("bad_poly");
             }
-            _3dstate._3D.STATE_polygon_set_group(triangle2, m_terrain_grp);
+            _3dstate._3D.STATE_polygon_set_group(triangle2, terrain_group);
         }
 
         private void button_help_Click(object sender, EventArgs e)

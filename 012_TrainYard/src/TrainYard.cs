@@ -158,19 +158,19 @@ namespace TrainYard
             int width = _3dstate._3D.STATE_engine_get_rendering_window_width();
             int height = _3dstate._3D.STATE_engine_get_rendering_window_height();
 
-            uint type;
-            uint data;
+            uint selected_object;
+            uint selected_polygon;
             Double[] res_3d_point = new Double[3];
-            _3dstate._3D.STATE_engine_2D_point_to_3D(width / 2, height / 2, res_3d_point, out type, out data);
-            // data is 0 when no polygon lies under the screen centre; nothing is marked, no sound
-            // plays, and the timer is left unchanged.
-            if (data == 0)
+            _3dstate._3D.STATE_engine_2D_point_to_3D(width / 2, height / 2, res_3d_point, out selected_object, out selected_polygon);
+            // selected_polygon is 0 when no polygon lies under the screen centre; nothing is marked,
+            // no sound plays, and the timer is left unchanged.
+            if (selected_polygon == 0)
                 return;
 
             int[] color = { 255, 255, 255 };
             Double[] normal = {0,0,1};
 
-            uint mark = _3dstate._3D.STATE_polygon_add_patch_easy(data, res_3d_point, 5, normal, m_shooting_mark_bmp, color);
+            uint mark = _3dstate._3D.STATE_polygon_add_patch_easy(selected_polygon, res_3d_point, 5, normal, m_shooting_mark_bmp, color);
             _3dstate._3D.STATE_polygon_set_translucent(mark, 49);
             _3dstate._3D.STATE_polygon_set_second_bitmap(mark, 0);
 
@@ -183,21 +183,21 @@ namespace TrainYard
 
         private void pictureBox_rendering_window_MouseClick(object sender, MouseEventArgs e)
         {
-            uint type;
-            uint data;
+            uint selected_object;
+            uint selected_polygon;
             Double[] res_3d_point = new Double[3];
             // Mouse coordinates are relative to the picture box, which matches the rendering
             // window handed to the engine.
-            _3dstate._3D.STATE_engine_2D_point_to_3D(e.X, e.Y, res_3d_point, out type, out data);
+            _3dstate._3D.STATE_engine_2D_point_to_3D(e.X, e.Y, res_3d_point, out selected_object, out selected_polygon);
 
-            if (data == 0)
+            if (selected_polygon == 0)
             {
                 System.Windows.Forms.MessageBox.Show("no polygon here");
                 return;
             }
 
             byte[] new_color = { 255, 128, 128 };
-            _3dstate._3D.STATE_polygon_set_light(data, new_color);
+            _3dstate._3D.STATE_polygon_set_light(selected_polygon, new_color);
         }
 
     }

@@ -824,9 +824,8 @@ namespace TrainYard2
         private void find_a_point_at_the_end_of_the_weapon(double[] result, out UInt32 edge_point)
         {
             edge_point = 0;
-            // Despite its name this tracks the smallest x; the weapon tip is taken to be the point
-            // with the lowest x among all its polygons.
-            double max = 999999999;
+            // The weapon tip is taken to be the point with the lowest x among all its polygons.
+            double min_x = 999999999;
             result[0] = result[1] = result[2] = 0;
 
             for (UInt32 poly = _3dstate._3D.STATE_object_get_first_polygon(m_weapon_obj);
@@ -839,10 +838,10 @@ namespace TrainYard2
                 {
                     double []xyz = new double[3];
                     _3dstate._3D.STATE_point_get_xyz(point, xyz);
-                    if (xyz[0] < max)
+                    if (xyz[0] < min_x)
                     {
                         Math3D.Vector.copy(result, xyz);
-                        max = xyz[0];
+                        min_x = xyz[0];
                         // The tip point handle is kept together with its coordinates.
                         edge_point = point;
                     }
