@@ -122,8 +122,7 @@ namespace State3D
 		public static unsafe string STATE_3D_animation_get_name2(uint anim3d_handle)
 		{
 			//call _3D function, building name from list of chars returned
-			string name = new string( STATE_3D_animation_get_name(anim3d_handle));
-			return name;
+			return new string( STATE_3D_animation_get_name(anim3d_handle));
 		}
 
 		/// <summary>
@@ -133,8 +132,7 @@ namespace State3D
 		public static unsafe string STATE_3D_sequence_get_name2(uint sequence3d_handle)
 		{
 			//call _3D function, building name from list of chars returned
-			string name = new string( STATE_3D_sequence_get_name(sequence3d_handle));
-			return name;
+			return new string( STATE_3D_sequence_get_name(sequence3d_handle));
 		}
 
 

@@ -85,8 +85,7 @@ namespace Math3D
 			// once squared. Example: p1={0,0,0}, p2={3,4,0} gives 25.
 			double[] result = copy(p2);
 			sub_vec(result, p1);
-			double result_squared = result[0] * result[0] + result[1] * result[1] + result[2] * result[2];
-			return result_squared;
+			return result[0] * result[0] + result[1] * result[1] + result[2] * result[2];
 		}
 	}
 }

@@ -131,13 +131,11 @@ namespace State3D
 		{
 			// Named with a trailing 2 because an overload taking only the handle would clash with
 			// the native import of the same name and signature.
-			string str = new string(STATE_3D_animation_get_name(anim3d_handle));
-			return str;
+			return new string(STATE_3D_animation_get_name(anim3d_handle));
 		}
 		public static unsafe string STATE_3D_sequence_get_name2(uint sequence3d_handle)
 		{
-			string str = new string(STATE_3D_sequence_get_name(sequence3d_handle));
-			return str;
+			return new string(STATE_3D_sequence_get_name(sequence3d_handle));
 		}
 		/// <summary>
 		/// Returns the name and also sets the out parameter to the same string, so either form of

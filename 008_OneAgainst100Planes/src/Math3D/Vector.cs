@@ -100,9 +100,7 @@ namespace Math3D
 			double[] vecTo = copy (p2);
 			sub_vec (vecTo, p1);
 		
-			double dist2 = vecTo[0]*vecTo[0]+vecTo[1]*vecTo[1]+vecTo[2]*vecTo[2];
-		
-			return (dist2);
+			return vecTo[0]*vecTo[0]+vecTo[1]*vecTo[1]+vecTo[2]*vecTo[2];
 		}
 	}
 

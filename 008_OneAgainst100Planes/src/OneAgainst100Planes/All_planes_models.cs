@@ -378,9 +378,7 @@ namespace OneAgainst100Planes
 
         public TimeSpan get_time_passed()
         {
-            DateTime now = DateTime.Now;
-            TimeSpan t_span = now - level_start_time;
-            return t_span;
+            return DateTime.Now - level_start_time;
         }
         
         /// <summary>
@@ -415,8 +413,7 @@ namespace OneAgainst100Planes
              // The limit is converted to whole milliseconds through an int cast, so fractions of a
              // millisecond are dropped. Limits above about 35791 minutes overflow int.
              TimeSpan ts_time_limit = new TimeSpan(0, 0, 0, 0,(int)(time_limit_in_minutes * 60000));
-             TimeSpan ts_time_left = ts_time_limit - time_passed;
-             return ts_time_left;
+             return ts_time_limit - time_passed;
         }
 
         private string level_get_time_left_string(TimeSpan time_left)

@@ -229,9 +229,9 @@ namespace _3dstate
     {
       double X, Y, Z;
       STATE_group_get_location(group_handle, &X, &Y, &Z);
-      location[0] = (double)X;
-      location[1] = (double)Y;
-      location[2] = (double)Z;
+      location[0] = X;
+      location[1] = Y;
+      location[2] = Z;
     }
 
     /// <summary>
@@ -240,8 +240,7 @@ namespace _3dstate
     /// </summary>
     public static unsafe string STATE_3D_animation_get_name2(UInt32 anim3d_handle)
     {
-      string str = new string(STATE_3D_animation_get_name(anim3d_handle));
-      return str;
+      return new string(STATE_3D_animation_get_name(anim3d_handle));
     }
 
     /// <summary>
@@ -249,8 +248,7 @@ namespace _3dstate
     /// </summary>
     public static unsafe string STATE_3D_sequence_get_name2(UInt32 sequence3d_handle)
     {
-      string sequence_3d_name = new string(STATE_3D_sequence_get_name(sequence3d_handle));
-      return sequence_3d_name;
+      return new string(STATE_3D_sequence_get_name(sequence3d_handle));
     }
 
     /// <summary>

@@ -90,8 +90,7 @@ namespace  Math3D
         {
             double[] temp = copy(p2);
             sub_vec(temp, p1);
-            double dist = temp[0] * temp[0] + temp[1] * temp[1] + temp[2] * temp[2];
-            return dist;
+            return temp[0] * temp[0] + temp[1] * temp[1] + temp[2] * temp[2];
         }
     }
 }

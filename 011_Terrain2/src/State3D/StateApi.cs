@@ -309,9 +309,7 @@ namespace State3D
                             uint anim3d_handle)
         {
 
-            string retValue = new String(STATE_3D_animation_get_name(anim3d_handle));
-            
-            return retValue;
+            return new String(STATE_3D_animation_get_name(anim3d_handle));
         }
 
         /// <summary>
@@ -320,8 +318,7 @@ namespace State3D
         public static unsafe string STATE_3D_sequence_get_name2(
                             uint sequence3d_handle)
         {
-            string returnValue=new String(STATE_3D_sequence_get_name(sequence3d_handle));
-            return returnValue;
+            return new String(STATE_3D_sequence_get_name(sequence3d_handle));
         }
 
         /// <summary>
