@@ -42,7 +42,7 @@ namespace terrain
         private bool intialize_3d_engine()
         {
             int ret = _3dstate._3D.STATE_engine_load_world("..\\..\\..\\..\\worlds\\flat_ground\\flat_ground2.wld", "", "", 4);
-            if (ret == -1) {
+            if (ret == _3dstate._3D.Constants.VR_ERROR) {
                 MessageBox.Show("failed loading world");
                 return false;
             }
@@ -91,10 +91,9 @@ namespace terrain
             _3dstate._3D.STATE_camera_get_location1(camera, cam_location);
             double[] cam_direction = new double[3];
             _3dstate._3D.STATE_camera_get_direction1(camera, cam_direction);
-            double step = STEP;
             // Direction is scaled by STEP, so each idle pass with an arrow held moves the camera
             // STEP units.
-            Math3D.Vector.mul_vec(cam_direction, cam_direction, step);
+            Math3D.Vector.mul_vec(cam_direction, cam_direction, STEP);
             bool location_changed = false;
             // A negative key state means the key is currently held down.
             if (_3dstate._3D.STATE_utilities_get_keyboard_key_state((int)Keys.Up) < 0)
@@ -114,7 +113,7 @@ namespace terrain
             if (location_changed)
             {
                 if (checkBox_collision.Checked)
-                    _3dstate._3D.STATE_camera_move_with_collision_detection(camera, cam_location, step * 10);
+                    _3dstate._3D.STATE_camera_move_with_collision_detection(camera, cam_location, STEP * 10);
                 else
                     _3dstate._3D.STATE_camera_set_location1(camera, cam_location);
             }
@@ -131,9 +130,9 @@ namespace terrain
             }
 
             if (_3dstate._3D.STATE_utilities_get_keyboard_key_state('H') < 0)
-                _3dstate._3D.STATE_camera_move(camera, 0, 0, 0, step); // z direction
+                _3dstate._3D.STATE_camera_move(camera, 0, 0, 0, STEP); // z direction
             if (_3dstate._3D.STATE_utilities_get_keyboard_key_state('N') < 0)
-                _3dstate._3D.STATE_camera_move(camera, 0, 0, 0, -step); // -z direction
+                _3dstate._3D.STATE_camera_move(camera, 0, 0, 0, -STEP); // -z direction
 
             if (_3dstate._3D.STATE_utilities_get_keyboard_key_state('A') < 0)
                 _3dstate._3D.STATE_camera_rotate_y(camera, ANGLES, 2 /* rotate around y */);
